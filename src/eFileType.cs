@@ -1,0 +1,7 @@
+public enum eFileType
+{
+	NULL,
+	MAKEUP,
+	SING,
+	POSE,
+}

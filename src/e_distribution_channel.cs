@@ -1,0 +1,5 @@
+public enum e_distribution_channel
+{
+	channel_default = 0,
+	channel_android_universal,
+}

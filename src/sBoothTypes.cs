@@ -1,0 +1,5 @@
+public class sBoothTypes
+{
+	public string sName;
+	public int iType;
+}

@@ -1,0 +1,4 @@
+public class s_net_message
+{
+	public string m_type;
+}
