@@ -147,7 +147,8 @@ public static partial class Scenes
     static void Rope()
     {
         MainCamera(new Vector3(0, 10, 0), new Vector3(90, 0, 0));
-        BoxCollider plane = Plane(0);
+        // below the origin: RopeController takes a zero plane hit for "no previous sample"
+        BoxCollider plane = Plane(-1);
         GameObject ropeEnd = Root("ropeEnd");
         ropeEnd.transform.position = new Vector3(0, 2, 0);
         SphereCollider sphere = ropeEnd.AddComponent<SphereCollider>();

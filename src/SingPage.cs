@@ -54,8 +54,7 @@ public class SingPage : MonoBehaviour
 	{
 		if (go.name == "new")
 		{
-			// The dialog's cancel shows the page again through showSingMode.
-			m_gui.SetActive(false);
+			// The page stays up under the dialog and the recording, so its play button is there when endRecord stops it.
 			FilmManager._instance.createNewFilm();
 		}
 		else if (go.name == "save")
