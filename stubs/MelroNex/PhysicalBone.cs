@@ -10,15 +10,11 @@ namespace MelroNex
         public float airFriction = 5.0f;
         public float radius = 0.1f;
 
-        readonly List<string> names = new List<string>();
         readonly Dictionary<string, Transform> bones = new Dictionary<string, Transform>();
         readonly Dictionary<string, BoneAttribute> attributes = new Dictionary<string, BoneAttribute>();
 
-        public IReadOnlyList<string> boneNames { get { return names; } }
-
         public void Initialize()
         {
-            names.Clear();
             bones.Clear();
             Register(transform);
             foreach (string name in new List<string>(attributes.Keys))
@@ -30,7 +26,7 @@ namespace MelroNex
             for (int i = 0; i < parent.childCount; i++)
             {
                 Transform child = parent.GetChild(i);
-                if (!bones.ContainsKey(child.name)) { bones.Add(child.name, child); names.Add(child.name); }
+                if (!bones.ContainsKey(child.name)) bones.Add(child.name, child);
                 Register(child);
             }
         }

@@ -5,11 +5,9 @@ namespace MelroNex
 {
     public class PhysicalBoneCollider : MonoBehaviour
     {
-        public SphereCollider sphere { get { return GetComponent<SphereCollider>(); } }
-
         public float radius
         {
-            get { SphereCollider s = sphere; return s == null ? 0f : s.radius; }
+            get { SphereCollider s = GetComponent<SphereCollider>(); return s == null ? 0f : s.radius; }
         }
     }
 }

@@ -1,11 +1,9 @@
-// Stand-in of the MelroNex hair-physics classes (no simulation): PhysicalBoneWindZone, a component giving the wind's direction and strength.
+// Stand-in of the MelroNex hair-physics classes (no simulation): PhysicalBoneWindZone, the wind's component (the game only adds it).
 using UnityEngine;
 
 namespace MelroNex
 {
     public class PhysicalBoneWindZone : MonoBehaviour
     {
-        public Vector3 direction = Vector3.forward;
-        public float strength = 1.0f;
     }
 }

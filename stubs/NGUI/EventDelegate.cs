@@ -12,7 +12,6 @@ public class EventDelegate
     {
         public UnityEngine.Object obj;
         public string field;
-        public Type expectedType = typeof(object);
         object mValue;
 
         public Parameter() { }
@@ -21,15 +20,6 @@ public class EventDelegate
         {
             this.obj = obj;
             this.field = field;
-            MemberInfo m = obj == null ? null : FindMember(obj.GetType(), field);
-            if (m is FieldInfo f) expectedType = f.FieldType;
-            else if (m is PropertyInfo p) expectedType = p.PropertyType;
-        }
-
-        public Parameter(object value)
-        {
-            mValue = value;
-            if (value != null) expectedType = value.GetType();
         }
 
         public object value
@@ -93,9 +83,8 @@ public class EventDelegate
             {
                 MethodInfo m = FindMethod();
                 if (m == null) return new Parameter[0];
-                ParameterInfo[] infos = m.GetParameters();
-                mParameters = new Parameter[infos.Length];
-                for (int i = 0; i < infos.Length; i++) mParameters[i] = new Parameter { expectedType = infos[i].ParameterType };
+                mParameters = new Parameter[m.GetParameters().Length];
+                for (int i = 0; i < mParameters.Length; i++) mParameters[i] = new Parameter();
             }
             return mParameters;
         }

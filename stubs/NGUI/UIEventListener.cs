@@ -1,14 +1,11 @@
-// Replacement of the NGUI members the game calls: UIEventListener (per-object click, press and select callbacks fed by the engine's messages).
+// Replacement of the NGUI members the game calls: UIEventListener (a per-object press callback fed by the OnPress message).
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
 {
-    public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
 
-    public VoidDelegate onClick;
     public BoolDelegate onPress;
-    public BoolDelegate onSelect;
 
     public static UIEventListener Get(GameObject go)
     {
@@ -17,7 +14,5 @@ public class UIEventListener : MonoBehaviour
         return listener;
     }
 
-    void OnClick() { if (onClick != null) onClick(gameObject); }
     void OnPress(bool pressed) { if (onPress != null) onPress(gameObject, pressed); }
-    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
 }

@@ -11,9 +11,5 @@ public class UIInput : MonoBehaviour
         set { mValue = value ?? ""; }
     }
 
-    public string text
-    {
-        get { return value; }
-        set { this.value = value; }
-    }
+    public string text { get { return value; } }
 }

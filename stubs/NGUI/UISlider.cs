@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public static UISlider current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue;
 
@@ -16,10 +15,7 @@ public class UISlider : MonoBehaviour
             float v = Mathf.Clamp01(value);
             if (v == mValue) return;
             mValue = v;
-            UISlider prev = current;
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = prev; }
+            EventDelegate.Execute(onChange);
         }
     }
 }

@@ -6,9 +6,8 @@ namespace UnityEngine;
 
 public struct AnimatorStateInfo
 {
-    readonly string stateName, stateTag;
-    internal AnimatorStateInfo(string name, string tag) { stateName = name; stateTag = tag; }
-    public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
+    readonly string stateTag;
+    internal AnimatorStateInfo(string tag) { stateTag = tag; }
     public bool IsTag(string tag) => tag == (stateTag ?? "");
 }
 
@@ -17,33 +16,32 @@ public class Animator : Behaviour
     readonly Dictionary<string, bool> bools = new();
     readonly Dictionary<string, int> ints = new();
     readonly Dictionary<string, float> floats = new();
-    readonly List<(string name, string tag, string param, int value)> states = new();
-    AnimatorStateInfo current = new AnimatorStateInfo("Default", "");
+    readonly List<(string tag, string param, int value)> states = new();
+    AnimatorStateInfo current = new AnimatorStateInfo("");
     public void SetBool(string name, bool value) => bools[name] = value;
     public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
     public void SetInteger(string name, int value) => ints[name] = value;
     public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
     public void SetFloat(string name, float value) => floats[name] = value;
     public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-    public void SetTrigger(string name) => bools[name] = true;
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => current;
     // Host: after each frame's LateUpdate the current state is the first added state whose int parameter has its value.
-    public void AddState(string name, string tag, string intParameter, int value) => states.Add((name, tag, intParameter, value));
+    // The scripts test only a state's tag; its name just labels it for the host.
+    public void AddState(string name, string tag, string intParameter, int value) => states.Add((tag, intParameter, value));
     internal void Evaluate()
     {
         foreach (var s in states)
-            if (GetInteger(s.param) == s.value) { current = new AnimatorStateInfo(s.name, s.tag); return; }
-        current = new AnimatorStateInfo("Default", "");
+            if (GetInteger(s.param) == s.value) { current = new AnimatorStateInfo(s.tag); return; }
+        current = new AnimatorStateInfo("");
     }
 }
 
-public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+public enum WrapMode { Once = 1, Loop = 2 }
 
 public class AnimationClip : Object
 {
     public float length { get; set; } = 1f;
     public WrapMode wrapMode { get; set; }
-    public bool loop { get => wrapMode == WrapMode.Loop; set => wrapMode = value ? WrapMode.Loop : WrapMode.Default; }
 }
 
 public class AnimationState
@@ -61,19 +59,14 @@ public class AnimationState
 public class Animation : Behaviour, IEnumerable
 {
     readonly List<AnimationState> states = new();
-    public AnimationClip clip { get; set; }
     public AnimationState this[string name] => states.Find(s => s.name == name);
-    public int clipCount => states.Count;
-    public bool isPlaying => states.Exists(s => s.enabled);
     public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
     public void AddClip(AnimationClip clip, string newName)
     {
         states.RemoveAll(s => s.name == newName);
         states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
     }
-    public AnimationClip GetClip(string name) => this[name]?.clip;
     public bool IsPlaying(string name) => this[name]?.enabled == true;
-    public bool Play() => clip is not null && Play(clip.name);
     public bool Play(string animation)
     {
         var s = this[animation];
@@ -82,18 +75,15 @@ public class Animation : Behaviour, IEnumerable
         s.enabled = true;
         return true;
     }
-    public bool CrossFade(string animation) => Play(animation);
-    public bool CrossFade(string animation, float fadeLength) => Play(animation);
     public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0; } }
-    public void Stop(string name) { var s = this[name]; if (s is not null) { s.enabled = false; s.time = 0; } }
+    // A state that does not loop stops at its clip's end.
     internal void Advance(float dt)
     {
         foreach (var s in states)
         {
             if (!s.enabled) continue;
             s.time += s.speed * dt;
-            if (s.time > s.length && s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong && s.wrapMode != WrapMode.ClampForever)
-            { s.enabled = false; s.time = 0; }
+            if (s.time > s.length && s.wrapMode != WrapMode.Loop) { s.enabled = false; s.time = 0; }
         }
     }
 }

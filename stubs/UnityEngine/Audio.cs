@@ -33,40 +33,30 @@ public class AudioSource : Behaviour
 {
     bool playing, paused; float pos;
     public AudioClip clip { get; set; }
-    public float volume { get; set; } = 1f;
     public float pitch { get; set; } = 1f;
-    public bool loop { get; set; }
-    public bool mute { get; set; }
-    public bool playOnAwake { get; set; }
     public bool isPlaying => playing && !paused;
     public float time { get => clip is null ? 0 : pos; set => pos = clip is null ? 0 : Mathf.Clamp(value, 0, clip.length); }
-    public int timeSamples
-    {
-        get => clip is null ? 0 : Math.Min((int)(pos * clip.frequency + 1e-3f), clip.samples);
-        set => time = clip is null ? 0 : (float)value / clip.frequency;
-    }
     // Plays from the current time (so after Pause or a seek it continues there); restarts when already playing.
     public void Play() { if (clip is null) return; if (isPlaying) pos = 0; playing = true; paused = false; }
     public void Stop() { playing = paused = false; pos = 0; }
     public void Pause() { if (playing) paused = true; }
-    public void UnPause() { paused = false; }
+    // Stops at the clip's end (no looping).
     internal void Advance(float dt)
     {
         if (!isPlaying || clip is null) return;
         pos += dt * pitch;
-        float len = clip.length;
-        if (pos >= len) { if (loop && len > 0) pos %= len; else Stop(); }
+        if (pos >= clip.length) Stop();
     }
-    // The clip's samples just before the play position, times volume.
+    // The clip's samples just before the play position.
     public void GetOutputData(float[] samples, int channel)
     {
         Array.Clear(samples);
-        if (!isPlaying || clip is null || mute || clip.channels == 0) return;
-        int cur = timeSamples, n = samples.Length, ch = Math.Clamp(channel, 0, clip.channels - 1);
+        if (!isPlaying || clip is null || clip.channels == 0) return;
+        int cur = Math.Min((int)(pos * clip.frequency + 1e-3f), clip.samples), n = samples.Length, ch = Math.Clamp(channel, 0, clip.channels - 1);
         for (int i = 0; i < n; i++)
         {
             int s = cur - n + i;
-            if (s >= 0 && s < clip.samples) samples[i] = clip.data[s * clip.channels + ch] * volume;
+            if (s >= 0 && s < clip.samples) samples[i] = clip.data[s * clip.channels + ch];
         }
     }
 }
@@ -75,7 +65,6 @@ public static class Microphone
 {
     internal static readonly Dictionary<string, (AudioClip clip, bool loop, double start)> recs = new();
     static string Key(string device) => device ?? "";
-    public static string[] devices => new[] { "Microphone" };
     public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
     {
         var clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);

@@ -34,7 +34,7 @@ public static class EngineHost
         try
         {
             Time.frameCount++;
-            Time.t += 0.02 * Time.timeScale;
+            Time.t += 0.02;
             Input.NextFrame();
             var bs = Engine.behaviours;
             for (int i = 0; i < bs.Count; i++)
@@ -48,7 +48,6 @@ public static class EngineHost
                 else if (b is Animation am) am.Advance(Time.deltaTime);
                 else if (b is AudioSource au) au.Advance(Time.deltaTime);
             }
-            Engine.RunInvokes();
             Engine.RunCoroutines();
             foreach (var d in Engine.doomed.ToArray())
                 if (Time.t + 1e-5 >= d.at) { Engine.doomed.Remove(d); Engine.DestroyNow(d.o); }
@@ -60,8 +59,8 @@ public static class EngineHost
     {
         Engine.DestroyAll();
         Engine.objects.Clear(); Engine.comps.Clear(); Engine.behaviours.Clear(); Engine.routines.Clear();
-        Engine.invokes.Clear(); Engine.doomed.Clear(); Engine.levels.Clear(); Engine.pendingLevel = -1;
-        Input.Reset(); Time.t = 0; Time.frameCount = 0; Time.timeScale = 1; Application.loadedLevel = 0;
+        Engine.doomed.Clear(); Engine.levels.Clear(); Engine.pendingLevel = -1;
+        Input.Reset(); Time.t = 0; Time.frameCount = 0;
         RenderTexture.active = null; Microphone.recs.Clear(); Random.Seed();
     }
 }
@@ -72,7 +71,6 @@ internal static class Engine
     internal static readonly List<Component> comps = new();
     internal static readonly List<MonoBehaviour> behaviours = new();
     internal static readonly List<Coroutine> routines = new();
-    internal static readonly List<(MonoBehaviour b, string m, double at)> invokes = new();
     internal static readonly List<(Object o, double at)> doomed = new();
     internal static readonly Dictionary<int, Action> levels = new();
     internal static int pendingLevel = -1;
@@ -112,9 +110,9 @@ internal static class Engine
     }
     internal static void Call(MonoBehaviour b, int i)
     {
-        if (b.lm[i] is not null && Invoke(b, b.lm[i], null) is IEnumerator e && i == START) StartCo(b, e, null);
+        if (b.lm[i] is not null && Invoke(b, b.lm[i], null) is IEnumerator e && i == START) StartCo(b, e);
     }
-    // The method that a message, Invoke or StartCoroutine(name) reaches: on the type or a base, 0 or 1 parameter.
+    // The method that a message reaches: on the type or a base, 0 or 1 parameter.
     internal static MethodInfo Method(Type t, string name, object value)
     {
         MethodInfo zero = null, one = null;
@@ -181,7 +179,7 @@ internal static class Engine
         if (c is MonoBehaviour b)
         {
             if (b.live) { b.live = false; Call(b, DISABLE); }
-            b.StopAllCoroutines(); b.CancelInvoke();
+            b.StopAllCoroutines();
             if (b.awoken) Call(b, DESTROY);
         }
         c.destroyed = true;
@@ -193,13 +191,13 @@ internal static class Engine
         else if (inFrame) pendingLevel = level;
         else LoadNow(level);
     }
-    internal static void LoadNow(int level) { DestroyAll(); Compact(); Application.loadedLevel = level; levels[level](); }
+    internal static void LoadNow(int level) { DestroyAll(); Compact(); levels[level](); }
 
     // Instantiate: copies the object tree; references into the tree point at the copies, lists and arrays are new.
-    internal static Object Clone(Object src, Action<Transform> place = null)
+    internal static Object Clone(Object src)
     {
         if (src is null) throw new ArgumentException("The Object you want to instantiate is null.");
-        if (src is Component sc) { var g = (GameObject)Clone(sc.go, place); return g.comps[sc.go.comps.IndexOf(sc)]; }
+        if (src is Component sc) { var g = (GameObject)Clone(sc.go); return g.comps[sc.go.comps.IndexOf(sc)]; }
         if (src is not GameObject sg) return src.CloneObject();
         var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
         var pairs = new List<(Component, Component)>();
@@ -211,13 +209,12 @@ internal static class Engine
                 foreach (var f in t.GetFields(All)) f.SetValue(b, Remap(f.GetValue(a), map));
             if (a is Behaviour ba) ((Behaviour)b).on = ba.on;
         }
-        place?.Invoke(root.transform);
         RefreshTree(root);
         return root;
     }
     static GameObject CloneTree(GameObject s, Dictionary<object, object> map, List<(Component, Component)> pairs)
     {
-        var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, self = s.self };
+        var g = new GameObject(s.name) { tag = s.tag, self = s.self };
         var t = g.transform;
         (t.lp, t.lr, t.ls) = (s.transform.lp, s.transform.lr, s.transform.ls);
         map[s] = g; map[s.transform] = t;
@@ -256,14 +253,14 @@ internal static class Engine
         return nd;
     }
 
-    internal static Coroutine StartCo(MonoBehaviour b, IEnumerator e, string method)
+    internal static Coroutine StartCo(MonoBehaviour b, IEnumerator e)
     {
         if (e is null || b.dying || b.destroyed || !b.go.activeInHierarchy)
         {
             Debug.LogError($"Coroutine couldn't be started on '{b.name}': " + (e is null ? "routine is null" : "the game object is inactive"));
             return null;
         }
-        var c = new Coroutine { owner = b, root = e, method = method };
+        var c = new Coroutine { owner = b };
         c.stack.Push(e);
         routines.Add(c);
         Step(c);
@@ -311,26 +308,12 @@ internal static class Engine
         c.stepped = Time.frameCount;
         Step(c);
     }
-    internal static void RunInvokes()
-    {
-        foreach (var inv in invokes.ToArray())
-        {
-            if (Time.t + 1e-5 < inv.at) continue;
-            invokes.Remove(inv);
-            if (inv.b.dying || inv.b.destroyed) continue;
-            var m = Method(inv.b.GetType(), inv.m, null);
-            if (m is null) Debug.LogError($"Trying to Invoke method: {inv.b.GetType().Name}.{inv.m} couldn't be called.");
-            else Invoke(inv.b, m, null);
-        }
-    }
 }
 
 public class YieldInstruction { }
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
-    internal string method;
     internal readonly Stack<IEnumerator> stack = new();
     internal object wait;
     internal int frame, stepped = -1;
@@ -354,13 +337,8 @@ public abstract class CustomYieldInstruction : IEnumerator
 public static class Time
 {
     internal static double t;
-    static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-    public static float time => (float)t;
-    public static float deltaTime => 0.02f * timeScale;
-    public static float fixedDeltaTime { get; set; } = 0.02f;
+    public static float deltaTime => 0.02f;
     public static int frameCount { get; internal set; }
-    public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-    public static float timeScale { get; set; } = 1f;
 }
 
 public static class Screen
@@ -369,7 +347,7 @@ public static class Screen
     public static int height => 720;
 }
 
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 public static class Application
 {
@@ -377,19 +355,14 @@ public static class Application
     public static string persistentDataPath { get; internal set; } = tmp;
     public static string dataPath { get; internal set; } = tmp + "/Assets";
     public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
-    public static bool isPlaying => true;
-    public static int loadedLevel { get; internal set; }
     public static void LoadLevel(int index) => Engine.LoadLevel(index);
     public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-    public static void Quit() => Debug.Log("Application.Quit");
 }
 
-// One line a call on standard output; warnings and errors are marked "Warning: " / "Error: ".
+// One line a call on standard output; errors are marked "Error: ".
 public static class Debug
 {
     public static void Log(object message) => Console.Out.WriteLine(message?.ToString() ?? "Null");
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-    public static void LogWarning(object message) => Log("Warning: " + message);
     public static void LogError(object message) => Log("Error: " + message);
     public static void LogException(Exception e)
         => LogError($"{e.GetType().FullName}: {e.Message} ({e.StackTrace?.Split('\n')[0].Trim()})");

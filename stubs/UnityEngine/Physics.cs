@@ -5,16 +5,12 @@ namespace UnityEngine;
 public struct RaycastHit
 {
     public Vector3 point { get; set; }
-    public Vector3 normal { get; set; }
     public float distance { get; set; }
     public Collider collider { get; set; }
-    public Transform transform => collider?.transform;
-    public Rigidbody rigidbody => collider?.attachedRigidbody;
 }
 
 public static class Physics
 {
-    public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity) => Raycast(ray, out _, maxDistance);
     // The nearest hit over every active, enabled collider.
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
     {
@@ -24,16 +20,16 @@ public static class Physics
         return any;
     }
     // Nearest t >= 0 on the sphere; a ray that starts inside hits nothing, as in Unity.
-    internal static bool Sphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t, out Vector3 n)
+    internal static bool Sphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t)
     {
         var oc = o - c; float b = Vector3.Dot(oc, d), cc = oc.sqrMagnitude - r * r, disc = b * b - cc;
-        t = -b - MathF.Sqrt(Math.Max(disc, 0)); n = (oc + d * t) / r;
+        t = -b - MathF.Sqrt(Math.Max(disc, 0));
         return cc > 0 && disc >= 0 && t >= 0;
     }
     // Capsule = the points within r of the segment a-b: its side, then its two end spheres.
-    internal static bool Capsule(Vector3 o, Vector3 d, Vector3 a, Vector3 b, float r, out float t, out Vector3 n)
+    internal static bool Capsule(Vector3 o, Vector3 d, Vector3 a, Vector3 b, float r, out float t)
     {
-        t = float.MaxValue; n = default;
+        t = float.MaxValue;
         Vector3 ba = b - a, oa = o - a;
         float baba = ba.sqrMagnitude, k = baba > 0 ? Mathf.Clamp01(Vector3.Dot(oa, ba) / baba) : 0;
         if ((oa - ba * k).sqrMagnitude <= r * r) return false;
@@ -42,10 +38,10 @@ public static class Physics
         if (A > 1e-12f && B * B - A * C >= 0)
         {
             float tc = (-B - MathF.Sqrt(B * B - A * C)) / A, y = baoa + tc * bard;
-            if (tc >= 0 && y > 0 && y < baba) { t = tc; n = (oa + d * tc - ba * (y / baba)) / r; }
+            if (tc >= 0 && y > 0 && y < baba) t = tc;
         }
         foreach (var e in new[] { a, b })
-            if (Sphere(o, d, e, r, out float ts, out var ns) && ts < t) { t = ts; n = ns; }
+            if (Sphere(o, d, e, r, out float ts) && ts < t) t = ts;
         return t < float.MaxValue;
     }
 }
@@ -53,34 +49,33 @@ public static class Physics
 public class Collider : Component
 {
     public bool enabled { get; set; } = true;
-    public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>();
     public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
     {
         hitInfo = default;
-        if (!enabled || dying || !go.activeInHierarchy || !Hit(ray.origin, ray.direction, out float t, out var n) || t > maxDistance) return false;
-        hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = n.normalized, distance = t, collider = this };
+        if (!enabled || dying || !go.activeInHierarchy || !Hit(ray.origin, ray.direction, out float t) || t > maxDistance) return false;
+        hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = this };
         return true;
     }
-    internal virtual bool Hit(Vector3 o, Vector3 d, out float t, out Vector3 n) { t = 0; n = default; return false; }
+    internal virtual bool Hit(Vector3 o, Vector3 d, out float t) { t = 0; return false; }
     internal static float MaxAbs(float a, float b) => MathF.Max(MathF.Abs(a), MathF.Abs(b));
-    // direction 0/1/2 = local x/y/z; radius scales with the larger other axis, height with its own.
-    internal bool CapsuleHit(Vector3 o, Vector3 d, Vector3 center, float radius, float height, int direction, out float t, out Vector3 n)
+    // A capsule along the local y axis, centred on the object; radius scales with the larger of x and z, height with y.
+    internal bool CapsuleHit(Vector3 o, Vector3 d, float radius, float height, out float t)
     {
-        var s = transform.lossyScale; var axis = Vector3.zero; axis[direction] = 1;
-        float r = radius * MaxAbs(s[(direction + 1) % 3], s[(direction + 2) % 3]), half = MathF.Max(0, height * MathF.Abs(s[direction]) / 2 - r);
-        Vector3 c = transform.TransformPoint(center), ax = transform.rotation * axis * half;
-        return Physics.Capsule(o, d, c - ax, c + ax, r, out t, out n);
+        var s = transform.lossyScale;
+        float r = radius * MaxAbs(s.x, s.z), half = MathF.Max(0, height * MathF.Abs(s.y) / 2 - r);
+        Vector3 c = transform.position, ax = transform.rotation * Vector3.up * half;
+        return Physics.Capsule(o, d, c - ax, c + ax, r, out t);
     }
 }
 
+// Centred on the object.
 public class SphereCollider : Collider
 {
-    public Vector3 center { get; set; }
     public float radius { get; set; } = 0.5f;
-    internal override bool Hit(Vector3 o, Vector3 d, out float t, out Vector3 n)
+    internal override bool Hit(Vector3 o, Vector3 d, out float t)
     {
         var s = transform.lossyScale;
-        return Physics.Sphere(o, d, transform.TransformPoint(center), radius * MaxAbs(s.x, MaxAbs(s.y, s.z)), out t, out n);
+        return Physics.Sphere(o, d, transform.position, radius * MaxAbs(s.x, MaxAbs(s.y, s.z)), out t);
     }
 }
 
@@ -89,9 +84,9 @@ public class BoxCollider : Collider
     public Vector3 center { get; set; }
     public Vector3 size { get; set; } = Vector3.one;
     // Slab test in the transform's local frame (the ray parameter t is the same there).
-    internal override bool Hit(Vector3 o, Vector3 d, out float t, out Vector3 n)
+    internal override bool Hit(Vector3 o, Vector3 d, out float t)
     {
-        var tr = transform; t = float.NegativeInfinity; n = Vector3.zero;
+        var tr = transform; t = float.NegativeInfinity;
         Vector3 lo = tr.InverseTransformPoint(o) - center, ld = tr.InverseTransformPoint(o + d) - tr.InverseTransformPoint(o);
         float tmax = float.PositiveInfinity; int axis = -1;
         for (int i = 0; i < 3; i++)
@@ -103,45 +98,28 @@ public class BoxCollider : Collider
             tmax = MathF.Min(tmax, MathF.Max(t1, t2));
             if (t > tmax) return false;
         }
-        if (axis < 0 || t < 0) return false;
-        n[axis] = ld[axis] > 0 ? -1 : 1;
-        n = tr.rotation * Vector3.Div(n, tr.lossyScale);
-        return true;
+        return axis >= 0 && t >= 0;
     }
 }
 
+// Along the local y axis, centred on the object.
 public class CapsuleCollider : Collider
 {
-    public Vector3 center { get; set; }
     public float radius { get; set; } = 0.5f;
     public float height { get; set; } = 2f;
-    public int direction { get; set; } = 1;
-    internal override bool Hit(Vector3 o, Vector3 d, out float t, out Vector3 n) => CapsuleHit(o, d, center, radius, height, direction, out t, out n);
+    internal override bool Hit(Vector3 o, Vector3 d, out float t) => CapsuleHit(o, d, radius, height, out t);
 }
 
+// Unity's default capsule: radius 0.5, height 2, centred on the object.
 public class CharacterController : Collider
 {
-    public Vector3 center { get; set; }
-    public float radius { get; set; } = 0.5f;
-    public float height { get; set; } = 2f;
-    public bool isGrounded => false;
-    public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
-    internal override bool Hit(Vector3 o, Vector3 d, out float t, out Vector3 n) => CapsuleHit(o, d, center, radius, height, 1, out t, out n);
+    internal override bool Hit(Vector3 o, Vector3 d, out float t) => CapsuleHit(o, d, 0.5f, 2f, out t);
 }
-public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 public class Rigidbody : Component
 {
     public bool useGravity { get; set; } = true;
-    public bool isKinematic { get; set; }
-    public Vector3 velocity { get; set; }
-    public float mass { get; set; } = 1f;
 }
 
-public class Collision
-{
-    public Collider collider { get; set; }
-    public Vector3 relativeVelocity { get; set; }
-    public GameObject gameObject => collider?.gameObject;
-    public Transform transform => collider?.transform;
-}
+// The parameter type of the collision messages; with no simulation the stand-in never makes one.
+public class Collision { }

@@ -9,14 +9,13 @@ namespace UnityEngine;
 
 public class Camera : Behaviour
 {
-    public float fieldOfView { get; set; } = 60f;
-    public float nearClipPlane { get; set; } = 0.3f;
-    public float farClipPlane { get; set; } = 1000f;
+    public float fieldOfView { get; } = 60f;
+    public float nearClipPlane { get; } = 0.3f;
     public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
     public RenderTexture targetTexture { get; set; }
     public float aspect => (float)Screen.width / Screen.height;
     // The first active and enabled camera whose object is tagged "MainCamera".
-    public static Camera main => (Camera)Engine.comps.Find(c => c is Camera cam && cam.isActiveAndEnabled && c.CompareTag("MainCamera"));
+    public static Camera main => (Camera)Engine.comps.Find(c => c is Camera cam && cam.isActiveAndEnabled && c.go.tag == "MainCamera");
     float TanHalf => MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
     // From the near plane through the pixel; the screen centre gives the camera's forward.
     public Ray ScreenPointToRay(Vector3 pos)
@@ -24,32 +23,19 @@ public class Camera : Behaviour
         var d = new Vector3((2f * pos.x / Screen.width - 1f) * TanHalf * aspect, (2f * pos.y / Screen.height - 1f) * TanHalf, 1f);
         return new Ray(transform.position + transform.rotation * (d * nearClipPlane), transform.rotation * d);
     }
-    public Vector3 WorldToScreenPoint(Vector3 position)
-    {
-        var l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-        return new Vector3((l.x / (l.z * TanHalf * aspect) + 1) * 0.5f * Screen.width, (l.y / (l.z * TanHalf) + 1) * 0.5f * Screen.height, l.z);
-    }
     public void Render() => targetTexture?.Fill(backgroundColor);
 }
 
 public class Renderer : Component
 {
-    Material mat; bool own;
-    public bool enabled { get; set; } = true;
-    // The renderer's own instance, made from the shared material on first use.
-    public Material material
-    {
-        get { if (!own) { mat = mat is null ? new Material() : new Material(mat); own = true; } return mat; }
-        set { mat = value; own = true; }
-    }
-    public Material sharedMaterial { get => mat; set { mat = value; own = false; } }
+    Material mat;
+    // The renderer's own instance, made on first use.
+    public Material material => mat ??= new Material();
 }
 public class MeshRenderer : Renderer { }
-public class Mesh : Object { public int blendShapeCount { get; set; } }
 public class SkinnedMeshRenderer : Renderer
 {
     readonly Dictionary<int, float> weights = new();
-    public Mesh sharedMesh { get; set; }
     public void SetBlendShapeWeight(int index, float value) => weights[index] = value;
     public float GetBlendShapeWeight(int index) => weights.GetValueOrDefault(index);
 }
@@ -57,20 +43,14 @@ public class SkinnedMeshRenderer : Renderer
 public class Material : Object
 {
     Dictionary<string, object> props = new();
-    public Material() { }
-    public Material(Material source) { name = source.name; props = new(source.props); }
     internal override void Cloned() => props = new(props);
-    public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-    public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
     public void SetColor(string name, Color value) => props[name] = value;
     public Color GetColor(string name) => props.GetValueOrDefault(name) is Color c ? c : Color.white;
     public void SetTexture(string name, Texture value) => props[name] = value;
     public Texture GetTexture(string name) => props.GetValueOrDefault(name) as Texture;
-    public void SetFloat(string name, float value) => props[name] = value;
-    public float GetFloat(string name) => props.GetValueOrDefault(name) is float f ? f : 0f;
 }
 
-public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 public class Texture : Object
 {
@@ -89,7 +69,6 @@ public class RenderTexture : Texture
 {
     public static RenderTexture active { get; set; }
     public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    public void Release() => px = null;
 }
 
 public class Texture2D : Texture
@@ -102,14 +81,6 @@ public class Texture2D : Texture
         Fill(format == TextureFormat.RGB24 ? Color.black : Color.clear);
     }
     bool Alpha => format != TextureFormat.RGB24;
-    Span<Color32> Pixels => MemoryMarshal.Cast<byte, Color32>(px.AsSpan());
-    public Color GetPixel(int x, int y) => Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
-    public void SetPixel(int x, int y, Color color)
-    {
-        if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = Alpha ? color : new Color(color.r, color.g, color.b);
-    }
-    public Color[] GetPixels() { var r = new Color[width * height]; for (int i = 0; i < r.Length; i++) r[i] = Pixels[i]; return r; }
-    public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < width * height; i++) SetPixel(i % width, i / width, colors[i]); }
     public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
     // Copies a rectangle of RenderTexture.active (bottom-left origin) to (destX, destY).
     public void ReadPixels(Rect source, int destX, int destY)
@@ -213,6 +184,4 @@ public static class Gizmos
 {
     public static Color color { get; set; } = Color.white;
     public static void DrawLine(Vector3 from, Vector3 to) { }
-    public static void DrawSphere(Vector3 center, float radius) { }
-    public static void DrawWireSphere(Vector3 center, float radius) { }
 }
