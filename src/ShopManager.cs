@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Opens the shop and makeup-items screens over a page, and remembers which item cell is in use.</summary>
@@ -9,7 +8,6 @@ public class ShopManager : MonoBehaviour
 	public GameObject m_makeup_gui;
 	GameObject m_callTarget;
 	GameObject m_open;
-	Dictionary<int, int> m_usedIndex = new Dictionary<int, int>();
 	int m_startType;
 
 	void Awake()
@@ -69,7 +67,6 @@ public class ShopManager : MonoBehaviour
 	/// <summary>Kept in game_player as "used_" + type.</summary>
 	public void setUsedItemIndex(int type, int index)
 	{
-		m_usedIndex[type] = index;
 		game_player._instance.set_value_int("used_" + type, index, true);
 	}
 
