@@ -4,10 +4,10 @@ public class UIManager : MonoBehaviour
 {
 	public static UIManager _instance = null;
 
-	/// <summary>UI width in NGUI units, as sys.m_phoneViewWid: the UI is 1280 high.</summary>
+	/// <summary>UI width in NGUI units: sys.m_phoneViewWid.</summary>
 	public float Device_Width
 	{
-		get { return Screen.width * 1280f / Screen.height; }
+		get { return sys._instance.m_phoneViewWid; }
 	}
 
 	void Awake()
