@@ -55,6 +55,16 @@ public static partial class Scenes
         return Add<UISlider>(Child(parent, path));
     }
 
+    // A slider whose onChange hands its value and its object to the method, as editRoles_gui joins its rows.
+    static void Slider(GameObject parent, string path, MonoBehaviour target, string method)
+    {
+        UISlider slider = Slider(parent, path);
+        EventDelegate ed = new EventDelegate(target, method);
+        ed.parameters[0] = new EventDelegate.Parameter(slider, "value");
+        ed.parameters[1].obj = slider.gameObject;
+        slider.onChange.Add(ed);
+    }
+
     static void MainScene()
     {
         // managers first: the pages read them in their Awake and OnEnable
@@ -94,7 +104,6 @@ public static partial class Scenes
         face.m_face = faceRenderer;
         face.m_eyeL = Child(girl, "eyes/eye_L").transform;
         face.m_eyeR = Child(girl, "eyes/eye_R").transform;
-        Child(girl, "expression");
         Root("director").AddComponent<director>().m_units.Add(girl);
 
         GameObject ball = Root("ball");
@@ -120,6 +129,8 @@ public static partial class Scenes
         ShopManager shopManager = shop.AddComponent<ShopManager>();
         shopManager.m_shop_gui = Buttons(shop, "shop_gui", "close");
         shopManager.m_makeup_gui = Buttons(shop, "makeup_gui", "close");
+        shopManager.m_makeup_root = Child(shopManager.m_makeup_gui, "root");
+        shopManager.m_makeup_res = Cell(shopManager.m_makeup_gui);
         shopManager.m_shop_gui.SetActive(false);
         shopManager.m_makeup_gui.SetActive(false);
         Page("share").AddComponent<ShareManager>();
@@ -189,7 +200,7 @@ public static partial class Scenes
         photo_gui photoList = listObj.AddComponent<photo_gui>();
         photoList.m_boothRoot = Child(listObj, "booths");
         photoList.m_boothRes = Child(listObj, "booth_res", false);
-        photoList.m_boothRes.AddComponent<UISprite>();
+        photoList.m_boothRes.AddComponent<UISprite>(); photoList.m_boothRes.AddComponent<UIButton>(); photoList.m_boothRes.AddComponent<BoxCollider>();
         Label(photoList.m_boothRes, "Label");
         photoList.m_pack_res = Cell(listObj);
         photoList.m_root = Child(listObj, "root");
@@ -217,7 +228,12 @@ public static partial class Scenes
         PopList(poseGui, eFileType.POSE, "new", "save", "list");
         poseGui.SetActive(false);
         pose.AddComponent<PosePage>().m_gui = poseGui;
-        pose.AddComponent<PoseManager>().m_girl = girl.transform;
+        PoseManager poseManager = pose.AddComponent<PoseManager>();
+        poseManager.m_girl = girl.transform;
+        // a slider per bone axis of Resources/pose_bones.txt
+        foreach (string bone in new[] { "head", "neck", "spine", "arm_L", "arm_R" })
+            foreach (string axis in new[] { "x", "y", "z" })
+                Slider(poseGui, bone + "/" + axis, poseManager, "setPoseValue");
     }
 
     static T GameObjectComponent<T>(string root) where T : Component => roots.Find(r => r.name == root).GetComponent<T>();
@@ -251,13 +267,14 @@ public static partial class Scenes
             t.m_target = girl.transform.Find(target);
             return t;
         }
-        act.m_actFace = track<face_mode>("face", "expression");
+        act.m_actFace = Child(actObj, "face").AddComponent<face_mode>();
+        act.m_actFace.m_target = girl.transform;
         act.m_actHead = track<head_mode>("head", "hips/spine/neck/head");
         act.m_actEye = track<head_mode>("eye", "eyes");
         act.m_actBodyX = track<body_mode_x>("bodyX", "hips/spine");
         act.m_actBodyY = track<body_mode_yz>("bodyY", "hips/spine");
 
-        foreach (string n in new[] { "yd", "ys", "zx" }) Slider(film, "setting_panel/seting/" + n + "/Control");
+        foreach (string n in new[] { "yd", "ys", "zx" }) Slider(film, "setting_panel/seting/" + n + "/Control", soundPart, "changeSetting");
 
         GameObject posePart = Child(film, "pose_part");
         FilmPosePart poses = posePart.AddComponent<FilmPosePart>();

@@ -79,6 +79,13 @@ static class Program
                     && (p.PropertyType.IsPrimitive || p.PropertyType == typeof(string)))
                 .Select(p => p.Name + "=" + p.GetValue(c));
             Console.WriteLine("  " + c.GetType().Name + " " + string.Join(" ", fields.Concat(props)));
+            if (c is Renderer r)
+            {
+                // the face's textures and its blend shapes that are not at 0
+                Console.WriteLine("    textures " + string.Join(" ", r.material.GetTexturePropertyNames().Select(n => n + "=" + r.material.GetTexture(n)?.name)));
+                if (r is SkinnedMeshRenderer s)
+                    Console.WriteLine("    blend shapes " + string.Join(" ", Enumerable.Range(0, 40).Where(i => s.GetBlendShapeWeight(i) != 0).Select(i => i + "=" + s.GetBlendShapeWeight(i))));
+            }
         }
     }
 }

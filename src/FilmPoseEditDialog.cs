@@ -76,8 +76,6 @@ public class FilmPoseEditDialog : MonoBehaviour
                 s_message message1 = new s_message();
                 message1.m_type = "insert_edit_pose";
                 cmessage_center._instance.add_message(message1);
-
-                FilmManager._instance.recoverFilmPlay();
             }
             else
             {

@@ -47,6 +47,22 @@ public class FilmSoundPart : MonoBehaviour
 		m_play_audio.pitch = pitch;
 	}
 
+	/// <summary>A voice setting slider (its parent yd, ys or zx): the inverse of FilmManager.initSetting's mapping.</summary>
+	public void changeSetting(float value, GameObject slider)
+	{
+		FilmManager fm = FilmManager._instance;
+		float pitch = fm.m_pitch;
+		float speed = fm.m_speed;
+		float mouth = fm.m_face.m_max_speak;
+		string name = slider.transform.parent.name;
+		// a slider that shows the current setting (as initSetting puts it) changes nothing
+		if (name == "yd" && value != (pitch - 0.5f) * 0.666f) pitch = value / 0.666f + 0.5f;
+		else if (name == "ys" && value != speed * 0.5f) speed = value * 2;
+		else if (name == "zx" && value != mouth * 0.02f) mouth = value * 50;
+		else return;
+		fm.seting(pitch, speed, mouth);
+	}
+
 	/// <summary>Samples per channel of the recorded length.</summary>
 	int recordedSamples()
 	{

@@ -63,6 +63,36 @@ public class PoseManager : MonoBehaviour
 			pose.reset();
 			apply(pose);
 		}
+		showSliders();
+	}
+
+	/// <summary>A pose page slider (its parent names the bone, its own name the axis): offset = value * span + y, as pose_value.reset maps it.</summary>
+	public void setPoseValue(float value, GameObject slider)
+	{
+		pose_value pose = m_poses.Find(p => p.m_name == slider.transform.parent.name);
+		int i = pose.m_range_name.IndexOf(slider.name);
+		Vector3 range = pose.m_range[i];
+		if (range.z == value)
+		{
+			// the slider only shows the axis's own value
+			return;
+		}
+		range.z = value;
+		pose.m_range[i] = range;
+		pose.m_add[slider.name[0] - 'x'] = value * Mathf.Abs(range.y - range.x) + range.y;
+		apply(pose);
+	}
+
+	/// <summary>Each slider of the pose page (gui/bone/axis) shows its axis's value.</summary>
+	void showSliders()
+	{
+		foreach (pose_value pose in m_poses)
+		{
+			for (int i = 0; i < pose.m_range.Count; i++)
+			{
+				PosePage._instance.m_gui.transform.Find(pose.m_name + "/" + pose.m_range_name[i]).GetComponent<UISlider>().value = pose.m_range[i].z;
+			}
+		}
 	}
 
 	/// <summary>{ "bone name": [x, y, z], ... } of each bone's m_add.</summary>
@@ -107,6 +137,7 @@ public class PoseManager : MonoBehaviour
 			kvp.Key.refresh();
 			apply(kvp.Key);
 		}
+		showSliders();
 	}
 
 	static float number(JsonData value)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Opens the shop and makeup-items screens over a page, and remembers which item cell is in use.</summary>
@@ -6,6 +7,9 @@ public class ShopManager : MonoBehaviour
 	public static ShopManager _instance = null;
 	public GameObject m_shop_gui;
 	public GameObject m_makeup_gui;
+	/// <summary>The makeup screen's list and its item cell.</summary>
+	public GameObject m_makeup_root;
+	public GameObject m_makeup_res;
 	GameObject m_callTarget;
 	GameObject m_open;
 	int m_startType;
@@ -36,9 +40,30 @@ public class ShopManager : MonoBehaviour
 		open(m_shop_gui, target);
 	}
 
+	/// <summary>One cell per makeup item (lip gloss, eyebrows, eye shadow, lenses), in rows as photo_gui places its cells.</summary>
 	public void openMakeupGUI(GameObject target)
 	{
 		open(m_makeup_gui, target);
+		sys._instance.remove_child(m_makeup_root);
+		int width = (int)(sys._instance.m_phoneViewWid - 110);
+		int HmaxCount = width / 143;
+		float offsetX = 143 + (width - HmaxCount * 143) / HmaxCount;
+		int count = 0;
+		for (int type = 15; type <= 18; type++)
+		{
+			List<int> items = game_data._instance.get_itemList(type);
+			for (int i = 0; i < items.Count; i++)
+			{
+				GameObject res = Instantiate(m_makeup_res);
+				res.transform.name = items[i].ToString();
+				res.transform.parent = m_makeup_root.transform;
+				res.transform.localPosition = new Vector3(offsetX * (count % HmaxCount), count / HmaxCount * -214, 0);
+				res.transform.localScale = Vector3.one;
+				res.SetActive(true);
+				res.GetComponent<pack_res>().init(items[i], i);
+				count++;
+			}
+		}
 	}
 
 	public void Primaryclothing(GameObject target)
@@ -58,6 +83,7 @@ public class ShopManager : MonoBehaviour
 			}
 			if (m_open == m_makeup_gui)
 			{
+				sys._instance.remove_child(m_makeup_root);
 				CamRootControl._instance.resetCam();
 			}
 			m_open = null;

@@ -85,5 +85,6 @@ public class SingPage : MonoBehaviour
 			}
 		}
 		FilmManager._instance.playExample(m_courseName);
+		FilmManager._instance.m_progressScale = 1.0f / FilmSoundPart._instance.m_record_time;
 	}
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-/// <summary>A film track: time-stamped values of its target; while its mode is selected, playing records instead.</summary>
+/// <summary>A film track: time-stamped values of its target; while its mode is selected and the left button is held, playing records the target that the pointer turns.</summary>
 public abstract class act_mode : MonoBehaviour, IMessage
 {
 	public struct s_key
@@ -34,6 +34,17 @@ public abstract class act_mode : MonoBehaviour, IMessage
 	protected virtual void setValue(Vector3 value)
 	{
 		m_target.localEulerAngles = value;
+	}
+
+	/// <summary>Sets the target from the pointer's offset from the screen's centre, -1..1 each way.</summary>
+	protected abstract void drag(float horizontal, float vertical);
+
+	/// <summary>The angle for an offset -1..1 within an axis's limits of a bone row of Resources/pose_bones.txt.</summary>
+	protected static float limit(string bone, int axis, float offset)
+	{
+		// PoseManager keeps the row's max as x and its min as y
+		Vector3 range = PoseManager._instance.m_poses.Find(p => p.m_name == bone).m_range[axis];
+		return range.y + (range.x - range.y) * (offset + 1) / 2;
 	}
 
 	void Start()
@@ -109,8 +120,9 @@ public abstract class act_mode : MonoBehaviour, IMessage
 			return;
 		}
 		float time = FilmManager._instance.m_playTime;
-		if (m_isRecord)
+		if (m_isRecord && Input.GetMouseButton(0))
 		{
+			drag(Input.mousePosition.x / Screen.width * 2 - 1, Input.mousePosition.y / Screen.height * 2 - 1);
 			record(time);
 			return;
 		}

@@ -13,6 +13,12 @@ public class body_mode_x : act_mode
 		return new Vector3(m_target.localEulerAngles.x, 0, 0);
 	}
 
+	/// <summary>Up bends back, within the spine's limits.</summary>
+	protected override void drag(float horizontal, float vertical)
+	{
+		setValue(new Vector3(limit("spine", 0, -vertical), 0, 0));
+	}
+
 	protected override void setValue(Vector3 value)
 	{
 		Vector3 angles = m_target.localEulerAngles;

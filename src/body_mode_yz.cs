@@ -14,6 +14,12 @@ public class body_mode_yz : act_mode
 		return new Vector3(0, angles.y, angles.z);
 	}
 
+	/// <summary>Right turns right, within the spine's limits; the lean stays.</summary>
+	protected override void drag(float horizontal, float vertical)
+	{
+		setValue(new Vector3(0, limit("spine", 1, horizontal), m_target.localEulerAngles.z));
+	}
+
 	protected override void setValue(Vector3 value)
 	{
 		Vector3 angles = m_target.localEulerAngles;

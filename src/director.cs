@@ -15,6 +15,14 @@ public class director : MonoBehaviour, IMessage
 	void Start()
 	{
 		cmessage_center._instance.add_handle(this);
+		// girl01 wears the makeup items kept from the last run
+		for (int type = 15; type <= 18; type++)
+		{
+			if (game_player._instance.has_value("sz_" + type))
+			{
+				sys._instance.use_item(game_data._instance.get_t_item(game_player._instance.get_value_int("sz_" + type)), false, true);
+			}
+		}
 	}
 
 	void OnDestroy()

@@ -26,14 +26,15 @@ public class edit_face : MonoBehaviour
 		int id = int.Parse(row.name);
 		float v = Mathf.Clamp(value * 2 - 1, -1f, 1f);
 		m_dicEditValue[id] = v;
-		PlayerPrefs.SetFloat("editRoles" + id, v);
 		update_face();
 	}
 
+	/// <summary>Shows the values and keeps them for the next run.</summary>
 	public void update_face()
 	{
 		foreach (KeyValuePair<int, float> kvp in m_dicEditValue)
 		{
+			PlayerPrefs.SetFloat("editRoles" + kvp.Key, kvp.Value);
 			m_face.SetBlendShapeWeight(kvp.Key, (kvp.Value + 1) * 50);
 		}
 	}

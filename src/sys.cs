@@ -80,10 +80,13 @@ public class sys : MonoBehaviour
 			pose.m_string.Add(ss[1]);
 			cmessage_center._instance.add_message(pose);
 		}
-		else if (item.type == 18)
+		else if (item.type >= 15 && item.type <= 18)
 		{
 			unit u = director._instance.get_unit("girl01").GetComponent<unit>();
-			u.m_face.material.SetTexture("_EyeTex", Resources.Load(item.res) as Texture);
+			if (item.type == 15) u.setLipGloss(item.res);
+			else if (item.type == 16) u.setEyeBrow(item.res);
+			else if (item.type == 17) u.setEyeShadow(item.res);
+			else u.m_face.material.SetTexture("_EyeTex", Resources.Load(item.res) as Texture);
 		}
 		if (save)
 		{

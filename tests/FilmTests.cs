@@ -17,6 +17,17 @@ public class FilmTests : SceneTest
     static void Pop(string bt) => Send(P + "/folder/" + bt, "OnPress", "true");
     static void Record(int frames) { Pop("new"); Bt("/dialog", "gui/ok"); Frames(frames); Send("/film", "endRecord"); }
     static void Play() => Bt("/sing_page", "gui/bt_play");
+    static bool Same(Vector3 a, Vector3 b) => new[] { a.x - b.x, a.y - b.y, a.z - b.z }.All(d => System.Math.Abs(System.Math.IEEERemainder(d, 360)) < 1e-3);
+    static Transform Head => Find("/girl01/hips/spine/neck/head").transform;
+    static float Expression => Get<SkinnedMeshRenderer>("/girl01/face").GetBlendShapeWeight(32);
+    // chooses the mode, presses at the screen's centre and moves a quarter screen right and up over 20 frames
+    static void Drag(string mode, System.Action each = null)
+    {
+        Bt("/film/play/act_list", mode);
+        Input.SetMouseButton(0, true);
+        for (int i = 0; i <= 20; i++) { Input.SetMousePosition(new Vector3(640 + 16 * i, 360 + 9 * i, 0)); Frames(1); each?.Invoke(); }
+        Input.SetMouseButton(0, false);
+    }
     static void Insert(int id, float slider, string bt = "ok")
     {
         Send("/film/pose_part", "openPoseGUI", "/film/play");
@@ -65,7 +76,9 @@ public class FilmTests : SceneTest
         Assert.True(On("/film/play") && !On("/film/play/base") && !On(P));
         Frames(26);
         Assert.True(Clip("girl01_pose01"));
-        Frames(130);
+        Frames(48);
+        Assert.Equal(0.5f, Get<UISprite>("/film/play/progress").fillAmount, 2);
+        Frames(82);
         Assert.True(On("/main_gui/gui") && !On("/film/play") && Find("/film/play/base").activeSelf);
         Assert.Equal("over", PlayerPrefs.GetString("CourseOver"));
         Assert.False(FM.m_IsCourse);
@@ -126,12 +139,15 @@ public class FilmTests : SceneTest
         Frames(2);
         Assert.True(FM.m_playTime > 1);
 
+        Send("/film", "pauseFilmPlay", "false");
         Send("/film/pose_dialog", "openPoseEditDialog", "110002", "0", "/film/play");
         Assert.Equal("00:01:00", Get<UILabel>("/film/pose_dialog/gui/time").text);
         Get<UISlider>("/film/pose_dialog/gui/slider").value = 0.8f;
         Bt("/film/pose_dialog", "gui/ok");
         Assert.Equal("110002@4 110001@5", Poses);
         Assert.True(On("/film/play"));
+        Frames(10);
+        Assert.Equal(FM.m_playTime, FilmSoundPart._instance.m_play_audio.time, 1);
     }
 
     [Fact]
@@ -139,15 +155,19 @@ public class FilmTests : SceneTest
     {
         Load("main");
         Frames(1);
-        Send("/film", "seting", "1.5", "1.2", "40");
-        Assert.Equal(1.5f, FilmSoundPart._instance.m_play_audio.pitch);
-        Load("main");
-        Frames(1);
-        Assert.Equal(0.666f, Get<UISlider>("/film/setting_panel/seting/yd/Control").value, 3);
-        Assert.Equal(0.6f, Get<UISlider>("/film/setting_panel/seting/ys/Control").value, 3);
-        Assert.Equal(0.8f, Get<UISlider>("/film/setting_panel/seting/zx/Control").value, 3);
-        Assert.True(FM.m_pitch == 1.5f && FM.m_speed == 1.2f && FM.m_face.m_max_speak == 40);
-        Assert.Equal(1.5f, FilmSoundPart._instance.m_play_audio.pitch);
+        UISlider Setting(string n) => Get<UISlider>("/film/setting_panel/seting/" + n + "/Control");
+        Setting("yd").value = 0.9f;
+        Setting("ys").value = 0.75f;
+        Setting("zx").value = 0.3f;
+        for (int run = 0; run < 2; run++)
+        {
+            Assert.Equal(1.8514f, FilmSoundPart._instance.m_play_audio.pitch, 3);
+            Assert.True(FM.m_speed == 1.5f && System.Math.Abs(FM.m_face.m_max_speak - 15) < 1e-4);
+            Assert.Equal(1.5f, PlayerPrefs.GetFloat("speak_speed"));
+            Load("main");
+            Frames(1);
+            Assert.True(Setting("yd").value == 0.9f && Setting("ys").value == 0.75f && Setting("zx").value == 0.3f);
+        }
     }
 
     [Fact]
@@ -158,9 +178,10 @@ public class FilmTests : SceneTest
         Play();
         Frames(25);
         Insert(110003, 0.5f);
-        Bt("/film/play/act_list", "head_mode");
-        Find("/girl01/hips/spine/neck/head").transform.localEulerAngles = new Vector3(10, 0, 0);
-        Frames(2);
+        Drag("head_mode");
+        Drag("body_mode");
+        Drag("face_mode");
+        int headKeys = Act.m_actHead.m_keys.Count;
         Pop("save");
         Assert.True(On("/file/save/gui") && !On(P));
         Get<UIInput>("/file/save/gui/name").value = "my song";
@@ -169,7 +190,7 @@ public class FilmTests : SceneTest
         Get<UIInput>("/file/save/gui/name").value = "song1";
         Bt("/file/save", "gui/ok");
         string dir = Path.Combine(Dir, "sing", "song1");
-        Assert.Equal("Param Pose Sound head", string.Join(" ", Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n, System.StringComparer.Ordinal)));
+        Assert.Equal("Param Pose Sound bodyX bodyY eye face head", string.Join(" ", Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n, System.StringComparer.Ordinal)));
         Assert.True(On(P) && !On("/file/save/gui"));
         Pop("save");
         Assert.False(On("/file/save/gui"));
@@ -182,14 +203,55 @@ public class FilmTests : SceneTest
         Assert.Equal(2f, FilmSoundPart._instance.m_record_time, 3);
         Assert.Equal(32000, FilmSoundPart._instance.m_src_clip.samples);
         Assert.Equal("110003@0.5", Poses);
-        Assert.Single(Act.m_actHead.m_keys);
+        Assert.Equal(headKeys, Act.m_actHead.m_keys.Count);
 
         Play();
         Frames(50);
+        Assert.True(Head.localEulerAngles == new Vector3(345, 22.5f, 0) && Expression == 0);
+        Frames(45);
+        Assert.True(Find("/girl01/hips/spine").transform.localEulerAngles == new Vector3(345, 15, 0) && Expression == 50);
         Insert(110001, 0.5f);
         Pop("save");
         Assert.False(On("/file/save/gui"));
         Assert.Equal(28, new FileInfo(Path.Combine(dir, "Pose")).Length);
+    }
+
+    [Fact]
+    public void Film_TracksRecordThePointerAndReplay()
+    {
+        Open();
+        Record(100);
+        Play();
+        Frames(5);
+        var seen = new System.Collections.Generic.Dictionary<float, Vector3>();
+        Drag("head_mode", () => seen[FM.m_playTime] = Head.localEulerAngles);
+        // a quarter screen right and up: the head turns right and looks up, within its limits
+        Assert.True(Head.localEulerAngles == new Vector3(345, 22.5f, 0) && Find("/girl01/eyes").transform.localEulerAngles == Head.localEulerAngles);
+        int keys = Act.m_actHead.m_keys.Count;
+        Frames(80);
+        int same = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            Frames(1);
+            if (seen.TryGetValue(FM.m_playTime, out Vector3 v)) { Assert.True(Same(v, Head.localEulerAngles)); same++; }
+        }
+        Assert.Equal(21, same);
+        Assert.Equal(keys, Act.m_actHead.m_keys.Count);
+
+        Drag("body_mode");
+        Assert.True(Find("/girl01/hips/spine").transform.localEulerAngles == new Vector3(345, 15, 0));
+        Drag("face_mode");
+        Assert.Equal(50f, Expression);
+        Frames(20);
+        Assert.Equal(0f, Expression);
+        Frames(85);
+        Assert.Equal(50f, Expression);
+        Assert.Equal(keys, Act.m_actHead.m_keys.Count);
+        // left of the centre: no expression
+        Input.SetMousePosition(new Vector3(320, 360, 0));
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Assert.Equal(0f, Expression);
     }
 
     // ---- rules ----

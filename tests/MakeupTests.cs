@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -57,8 +58,16 @@ public class MakeupTests : MakeupBase
         Bt("/shop", "shop_gui/close");
         Page("bt_makeup");
         Assert.True(On("/shop/makeup_gui") && Find("/cam_root").transform.position != home);
+        Transform cells = Find("/shop/makeup_gui/root").transform;
+        Assert.Equal("Pink gloss Red gloss Soft brows Arched brows Rose shadow Brown lenses",
+            string.Join(" ", cells.Cast<Transform>().Select(c => c.Find("name").GetComponent<UILabel>().text)));
+        Send("/shop/makeup_gui/root/150001", "click", "/shop/makeup_gui/root/150001");
+        Send("/shop/makeup_gui/root/160002", "click", "/shop/makeup_gui/root/160002");
+        Assert.Equal("lipgloss_01", Lip);
+        Assert.Equal("eyebrow_02", Get<unit>("/girl01").m_face.material.GetTexture("_BrowTex").name);
+        Assert.True(Val("sz_15") == 150001 && Val("sz_16") == 160002 && Val("used_16") == 1);
         Bt("/shop", "makeup_gui/close");
-        Assert.True(On("/makeup_page/gui") && !On("/shop/makeup_gui"));
+        Assert.True(On("/makeup_page/gui") && !On("/shop/makeup_gui") && cells.childCount == 0);
         Assert.Equal(home, Find("/cam_root").transform.position);
 
         Pop("new");
@@ -93,6 +102,13 @@ public class MakeupTests : MakeupBase
         Assert.Equal(150002, Val("sz_15"));
         Assert.Equal("lipgloss_02", Lip);
         Assert.True(On("/makeup_page/gui") && !On("/file/folder/gui"));
+
+        // the next run shows the imported look
+        Load("main");
+        Frames(1);
+        Assert.Equal("lipgloss_02", Lip);
+        Assert.Equal(0.6f, Face(3), 4);
+        Assert.Equal(80f, Get<SkinnedMeshRenderer>("/girl01/face").GetBlendShapeWeight(3), 3);
     }
 
     [Fact]

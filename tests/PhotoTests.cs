@@ -33,6 +33,8 @@ public class PhotoTests : MakeupBase
         Assert.Equal("7", Get<UILabel>("/photo_page/photo_gui/dia").text);
         Assert.Equal(3, Find("/photo_page/photo_gui/root").transform.childCount);
         Assert.Equal("Heart hands", Get<UILabel>("/photo_page/photo_gui/root/190002/name").text);
+        Send("/photo_page/photo_gui", "select", "/photo_page/photo_gui/booths/19");
+        Assert.Equal(3, Find("/photo_page/photo_gui/root").transform.childCount);
         Send("/photo_page/photo_gui/root/190002", "click", "/photo_page/photo_gui/root/190002");
         Frames(2);
         Assert.True(Get<Animation>("/girl01").IsPlaying("girl01_photo02"));

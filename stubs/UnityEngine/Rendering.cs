@@ -48,6 +48,7 @@ public class Material : Object
     public Color GetColor(string name) => props.GetValueOrDefault(name) is Color c ? c : Color.white;
     public void SetTexture(string name, Texture value) => props[name] = value;
     public Texture GetTexture(string name) => props.GetValueOrDefault(name) as Texture;
+    public string[] GetTexturePropertyNames() => props.Where(p => p.Value is Texture).Select(p => p.Key).ToArray();
 }
 
 public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
