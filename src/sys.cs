@@ -86,7 +86,7 @@ public class sys : MonoBehaviour
 			if (item.type == 15) u.setLipGloss(item.res);
 			else if (item.type == 16) u.setEyeBrow(item.res);
 			else if (item.type == 17) u.setEyeShadow(item.res);
-			else u.m_face.material.SetTexture("_EyeTex", Resources.Load(item.res) as Texture);
+			else u.setFaceTexture("_EyeTex", item.res);
 		}
 		if (save)
 		{

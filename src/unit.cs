@@ -20,7 +20,7 @@ public class unit : MonoBehaviour
 		setFaceTexture("_ShadowTex", res);
 	}
 
-	void setFaceTexture(string name, string res)
+	public void setFaceTexture(string name, string res)
 	{
 		m_face.material.SetTexture(name, Resources.Load(res) as Texture);
 	}
