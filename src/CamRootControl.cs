@@ -16,7 +16,7 @@ public class CamRootControl : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void MoveCamForMakeup()

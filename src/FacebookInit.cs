@@ -10,7 +10,7 @@ public class FacebookInit : MonoBehaviour
     {
         // The component stays only on channel 0 or the universal Android channel and removes
         // itself on any other channel. The static methods do not depend on this instance.
-        if (game_data._instance.m_distribution_channel != 0 && game_data._instance.m_distribution_channel != e_distribution_channel.channel_android_universal)
+        if (game_data._instance.m_distribution_channel == 0 || game_data._instance.m_distribution_channel == e_distribution_channel.channel_android_universal)
         {
             return;
         }
@@ -22,7 +22,7 @@ public class FacebookInit : MonoBehaviour
         Loading._instance.showGui();
         Photo = null;
         Photo = photo;
-        // isInit only turns true after a login without error, so until then every call runs
+        // isInit only turns true after a login without error or cancel, so until then every call runs
         // FB.Init and the login again before sharing.
         if (!isInit)
         {
@@ -64,7 +64,7 @@ public class FacebookInit : MonoBehaviour
     private static void LoginResult(IResult result)
     {
         Debug.Log("LoginResult : " + result.ToString());
-        if (result.Error == null)
+        if (result.Error == null && !result.Cancelled)
         {
             isInit = true;
             FBShare(Photo);

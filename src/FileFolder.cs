@@ -40,7 +40,7 @@ public class FileFolder : MonoBehaviour {
 
     void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             // Destroys the whole GameObject and clears the static slot so later lookups see null
             // rather than a destroyed object.

@@ -33,7 +33,7 @@ public class FileManager : MonoBehaviour {
 
     void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             Destroy(gameObject);
             _instance = null;
@@ -197,7 +197,10 @@ public class FileManager : MonoBehaviour {
         {
             string path = Application.persistentDataPath + "/sing/" + m_fileOpened;
             m_save.writeSingData(path);
-            target.SetActive(true);
+            if (target != null)
+            {
+                target.SetActive(true);
+            }
         }
     }
     public void saveSingFile(GameObject target = null)

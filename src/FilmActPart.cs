@@ -44,7 +44,7 @@ public class FilmActPart : MonoBehaviour
     }
     private void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             GameObject.Destroy(this.gameObject);
             _instance = null;

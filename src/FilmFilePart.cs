@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 /// <summary>
@@ -34,18 +35,15 @@ public class FilmFilePart : MonoBehaviour
 
             try
             {
-                FilmSoundPart._instance.m_record_time = (float)br.ReadDouble();
-                // Progress-bar scale; a record time of 10 s gives 0.1 per second. A zero record
-                // time makes this infinite.
-                FilmManager._instance.m_progressScale = 1.0f / FilmSoundPart._instance.m_record_time;
+                float record_time = (float)br.ReadDouble();
                 int act_count = br.ReadInt32();
-                FilmActPart._instance.m_listPose.Clear();
+                List<sVideoAction> listPose = new List<sVideoAction>();
                 for (int i = 0; i < act_count; i++)
                 {
                     sVideoAction action = new sVideoAction();
                     action.actionID = br.ReadInt32();
                     action.time = (float)br.ReadDouble();
-                    FilmActPart._instance.m_listPose.Add(action);
+                    listPose.Add(action);
                 }
 
                 int len = br.ReadInt32();
@@ -59,6 +57,13 @@ public class FilmFilePart : MonoBehaviour
                     }
                 }
 
+                // Set only once the whole file has been read, so a broken file changes nothing.
+                FilmSoundPart._instance.m_record_time = record_time;
+                // Progress-bar scale; a record time of 10 s gives 0.1 per second. A zero record
+                // time makes this infinite.
+                FilmManager._instance.m_progressScale = 1.0f / record_time;
+                FilmActPart._instance.m_listPose.Clear();
+                FilmActPart._instance.m_listPose.AddRange(listPose);
                 result = true;
                 fs.Close();
             }

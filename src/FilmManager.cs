@@ -65,7 +65,7 @@ public class FilmManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             GameObject.Destroy(this.gameObject);
             _instance = null;

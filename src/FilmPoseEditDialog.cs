@@ -34,7 +34,7 @@ public class FilmPoseEditDialog : MonoBehaviour
     }
     private void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this) _instance = null;
     }
     private void click(GameObject obj)
     {

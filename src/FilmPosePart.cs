@@ -42,7 +42,7 @@ public class FilmPosePart : MonoBehaviour
     }
     private void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             GameObject.Destroy(this.gameObject);
             _instance = null;

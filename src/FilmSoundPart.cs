@@ -21,7 +21,7 @@ public class FilmSoundPart : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void startRecord()

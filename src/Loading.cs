@@ -12,7 +12,7 @@ public class Loading : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void showGui()

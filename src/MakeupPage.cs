@@ -15,7 +15,7 @@ public class MakeupPage : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (_instance != null )
+		if (_instance == this)
 		{
 			Destroy( gameObject );
 			_instance = null;

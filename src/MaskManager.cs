@@ -20,7 +20,7 @@ public class MaskManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (_instance != null )
+		if (_instance == this)
 		{
 			Destroy( gameObject );
 			_instance = null;

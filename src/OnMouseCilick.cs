@@ -36,7 +36,7 @@ public class OnMouseCilick : MonoBehaviour
 	{
 		if( Application.platform == RuntimePlatform.WindowsEditor )
 		{
-			if(Input.GetMouseButton(0))
+			if(Input.GetMouseButtonUp(0))
 			{
 				return true;
 			}

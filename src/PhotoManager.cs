@@ -38,7 +38,7 @@ public class PhotoManager : MonoBehaviour {
 	}
 
 	void OnDestroy () {
-		if (_instance != null) {
+		if (_instance == this) {
 			Destroy(gameObject);
 			_instance = null;
 		}

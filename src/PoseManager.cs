@@ -18,7 +18,7 @@ public class PoseManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	void Start()

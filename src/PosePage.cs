@@ -13,7 +13,7 @@ public class PosePage : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	void click(GameObject obj)

@@ -11,7 +11,7 @@ public class ShareManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	/// <summary>Makeup is shared as a code on the clipboard.</summary>

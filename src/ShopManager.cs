@@ -21,7 +21,7 @@ public class ShopManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	void open(GameObject gui, GameObject target)

@@ -17,7 +17,7 @@ public class SingPage : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void showBtPlay()

@@ -17,6 +17,6 @@ public class UIManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 }

@@ -28,7 +28,7 @@ public class director : MonoBehaviour, IMessage
 	void OnDestroy()
 	{
 		if (cmessage_center._instance != null) cmessage_center._instance.remove_handle(this);
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public GameObject get_unit(string name)

@@ -17,7 +17,7 @@ public class folder_popList : MonoBehaviour {
 
 	void Start () {
         UIEventListener pUIEventListener = UIEventListener.Get(m_new);
-        // onPress fires on both press and release, so selectMode runs twice per tap.
+        // onPress fires on both press and release; selectMode acts on the press alone.
         pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
 
         pUIEventListener = UIEventListener.Get(m_save);
@@ -41,6 +41,10 @@ public class folder_popList : MonoBehaviour {
     }
     void selectMode(GameObject go, bool isPressed)
     {
+        if (!isPressed)
+        {
+            return;
+        }
         if (m_type == eFileType.SING)
         {
             SingPage._instance.folderEvent(go);

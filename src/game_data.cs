@@ -58,7 +58,7 @@ public class game_data : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	List<Dictionary<string, string>> load_table(string name)

@@ -12,7 +12,7 @@ public class game_player : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void set_value_int(string key, int value, bool save)

@@ -12,7 +12,7 @@ public class main_gui : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	void click(GameObject obj)

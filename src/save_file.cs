@@ -24,7 +24,7 @@ public class save_file : MonoBehaviour {
 
     void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             Destroy(gameObject);
             _instance = null;
@@ -143,10 +143,10 @@ public class save_file : MonoBehaviour {
 
         if (Directory.Exists(path))
         {
-            // An existing song folder is cleared and its sound rewritten only when no file is
+            // An existing song folder is cleared and its sound rewritten unless it is the file
             // marked as opened; saving over the opened song keeps its sound and rewrites only the
             // params and act.
-            if (FileManager._instance.m_fileOpened == string.Empty)
+            if (Path.GetFileName(path) != FileManager._instance.m_fileOpened)
             {
                 Directory.Delete(path, true);  
                 Directory.CreateDirectory(path);

@@ -15,7 +15,7 @@ public class select_dialog_box : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	public void openSelectDialogBox(string title, string content, string okText, string cancelText, EventDelegate ok, EventDelegate cancel)

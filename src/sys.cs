@@ -21,7 +21,7 @@ public class sys : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this) _instance = null;
 	}
 
 	void click(GameObject obj)

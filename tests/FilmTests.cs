@@ -194,6 +194,7 @@ public class FilmTests : SceneTest
         Assert.True(On(P) && !On("/file/save/gui"));
         Pop("save");
         Assert.False(On("/file/save/gui"));
+        FileManager._instance.exitAndSaveSingFile();
 
         Open();
         Pop("list");
@@ -214,6 +215,23 @@ public class FilmTests : SceneTest
         Pop("save");
         Assert.False(On("/file/save/gui"));
         Assert.Equal(28, new FileInfo(Path.Combine(dir, "Pose")).Length);
+
+        // song2 stays opened while a save dialog closed on the makeup page empties the name: saving over song1 writes song2's sound
+        Record(150);
+        Pop("save");
+        Get<UIInput>("/file/save/gui/name").value = "song2";
+        Bt("/file/save", "gui/ok");
+        Bt("/sing_page", "gui/bt_main");
+        Bt("/main_gui", "gui/bt_makeup");
+        Bt("/makeup_page", "gui/bt_save");
+        Bt("/file/save", "gui/close");
+        Bt("/makeup_page", "gui/bt_main");
+        Open(false);
+        Pop("save");
+        Get<UIInput>("/file/save/gui/name").value = "song1";
+        Bt("/file/save", "gui/ok");
+        Bt("/dialog", "gui/ok");
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Dir, "sing", "song2", "Sound")), File.ReadAllBytes(Path.Combine(dir, "Sound")));
     }
 
     [Fact]

@@ -76,5 +76,15 @@ public class PhotoTests : MakeupBase
         Assert.Equal("Facebook sharing failed", Prompt);
         Assert.False(On("/loading/gui"));
         Assert.Empty(FB.Photos);
+
+        // a cancelled login is no login: the next share asks again
+        OpenCam();
+        Capture();
+        FB.NextCancelled = true;
+        Bt(P, "pic/bt_share");
+        Assert.Equal("Facebook sharing failed", Prompt);
+        Bt(P, "pic/bt_share");
+        Assert.Equal("Shared on Facebook", Prompt);
+        Assert.Single(FB.Photos);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in of the Facebook SDK (Facebook.Unity), a sign-in service not rebuilt here: FB answers at once through the callbacks, numbers the ids it hands out and keeps what was posted; nothing leaves the machine.
+// Stand-in of the Facebook SDK (Facebook.Unity), a sign-in service not rebuilt here: FB answers at once through the callbacks, numbers the ids it hands out and keeps what was posted; a test can make the next call fail (NextError) or be cancelled (NextCancelled); nothing leaves the machine.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -9,6 +9,7 @@ namespace Facebook.Unity
     public static class FB
     {
         public static string NextError;
+        public static bool NextCancelled;
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get; private set; }
         public static string UserId { get; private set; }
@@ -18,7 +19,7 @@ namespace Facebook.Unity
 
         public static void Reset()
         {
-            NextError = null; IsInitialized = false; IsLoggedIn = false; UserId = null;
+            NextError = null; NextCancelled = false; IsInitialized = false; IsLoggedIn = false; UserId = null;
             Photos.Clear(); Posts.Clear(); lastId = 0;
         }
 
@@ -33,7 +34,7 @@ namespace Facebook.Unity
         {
             string call = "FB.LogInWithPublishPermissions " + string.Join(",", permissions ?? new string[0]);
             FBResult r = Begin(false);
-            if (r.Error == null)
+            if (r.Error == null && !r.Cancelled)
             {
                 if (!IsLoggedIn) { UserId = NewId(); IsLoggedIn = true; }
                 r.UserId = UserId;
@@ -47,7 +48,7 @@ namespace Facebook.Unity
         {
             string call = "FB.API " + method + " " + query;
             FBResult r = Begin(true);
-            if (r.Error == null)
+            if (r.Error == null && !r.Cancelled)
             {
                 bool upload = method == HttpMethod.POST && (query ?? "").Trim('/') == "me/photos";
                 byte[] image = upload ? Image(formData) : null;
@@ -75,7 +76,7 @@ namespace Facebook.Unity
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
         {
             FBResult r = Begin(false);
-            if (r.Error == null)
+            if (r.Error == null && !r.Cancelled)
             {
                 r.Url = r.TargetUrl = r.Ref = "";
                 r.Extras = new Dictionary<string, object>();
@@ -87,7 +88,7 @@ namespace Facebook.Unity
         static void Post(string call, Uri link, FacebookDelegate<IShareResult> callback)
         {
             FBResult r = Begin(false);
-            if (r.Error == null)
+            if (r.Error == null && !r.Cancelled)
             {
                 r.PostId = NewId();
                 Posts[r.PostId] = link == null ? "" : link.ToString();
@@ -102,6 +103,7 @@ namespace Facebook.Unity
         {
             FBResult r = new FBResult();
             if (NextError != null) { r.Error = NextError; NextError = null; }
+            else if (NextCancelled) { r.Cancelled = true; NextCancelled = false; }
             else if (!IsInitialized) r.Error = "FB.Init has not been called";
             else if (needsLogin && !IsLoggedIn) r.Error = "not logged in";
             return r;
@@ -115,7 +117,7 @@ namespace Facebook.Unity
 
         static void Answer<T>(string call, FBResult r, FacebookDelegate<T> callback) where T : IResult
         {
-            Debug.Log(call + " -> " + (r.Error != null ? "error: " + r.Error : r.RawResult));
+            Debug.Log(call + " -> " + (r.Error != null ? "error: " + r.Error : r.Cancelled ? "cancelled" : r.RawResult));
             if (callback != null) callback((T)(IResult)r);
         }
 
