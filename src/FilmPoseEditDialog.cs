@@ -96,7 +96,7 @@ public class FilmPoseEditDialog : MonoBehaviour
                 m_callTarget.SetActive(true);
             }
         }
-        // Both buttons clear the dialog state, so melronex open starts in insert mode.
+        // Both buttons clear the dialog state, so the next open starts in insert mode.
         m_callTarget = null;
         m_gui.SetActive(false);
         m_item = null;

@@ -26,7 +26,7 @@ public class RopeController : MonoBehaviour {
         }
         if(Input.GetMouseButtonUp(0)) {
             cached = false;
-            // A zero pos means no previous sample, so melronex drag frame only records a point.
+            // A zero pos means no previous sample, so the next drag frame only records a point.
             prevPos = Vector3.zero;
             pos = Vector3.zero;
         }
