@@ -58,16 +58,16 @@ public class BodyController : MonoBehaviour {
             // Atan gives -90..90 degrees. When z = 0, x/z is infinite and the angle becomes ±90.
             // For z < 0 the angle is shifted: x = 1, z = -1 gives -45 - 180 = -225, which faces
             // back-right.
-            float angel = Mathf.Atan(x / z);
-            angel = angel * Mathf.Rad2Deg;
+            float angle = Mathf.Atan(x / z);
+            angle = angle * Mathf.Rad2Deg;
             if (z < 0) {
-                angel -= 180;
+                angle -= 180;
             }
 
             Vector3 p = Vector3.zero;
             CharacterController c = GetComponent<CharacterController>();
             // With deltaTime * 10, about a sixth of the turn is covered per frame at 60 fps.
-            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, angel, 0)), Time.deltaTime * 10f);
+            transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, angle, 0)), Time.deltaTime * 10f);
 
             velocity = this.transform.TransformDirection(velocity);
             velocity *= MoveSpeed * Time.deltaTime;

@@ -94,15 +94,15 @@ public class FacebookInit : MonoBehaviour
             sys._instance.prompt_dialog_box(game_data._instance.get_t_language("facebook_09"));
             return;
         }
-        byte[] array = photo.EncodeToPNG();
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddBinaryData("image", array, "ShowGirl.png");
-        wWWForm.AddField("message", "ShowGirl");
-        wWWForm.AddField("message", "check my game \n" + GameUrl);
+        byte[] bytes = photo.EncodeToPNG();
+        WWWForm form = new WWWForm();
+        form.AddBinaryData("image", bytes, "ShowGirl.png");
+        form.AddField("message", "ShowGirl");
+        form.AddField("message", "check my game \n" + GameUrl);
         Debug.Log("calling graph api ");
         sys._instance.prompt_dialog_box(game_data._instance.get_t_language("facebook_11"));
         // The overlay shown above stays visible until this callback runs.
-        FB.API("me/photos", HttpMethod.POST, ShareScreenShotCallback, wWWForm);
+        FB.API("me/photos", HttpMethod.POST, ShareScreenShotCallback, form);
     }
 
     private static void ShareScreenShotCallback(IResult result)
@@ -136,11 +136,11 @@ public class FacebookInit : MonoBehaviour
         return $"{PhotoUrl}{id}";
     }
 
-    public static void FBShareLink(string uri, string linkName, string linkCaption, string linkDescription, string picture, string mediaSource, OnFBShareLinkFaild onFBShareLinkSucced = null, OnFBShareLinkSucced onFBShareLinkFaild = null)
+    public static void FBShareLink(string uri, string linkName, string linkCaption, string linkDescription, string picture, string mediaSource, OnFBShareLinkFaild onFBShareLinkFaild = null, OnFBShareLinkSucced onFBShareLinkSucced = null)
     {
         // Both uri and picture must be absolute URIs, because new Uri throws on null or relative
         // strings.
-        FBFeedShare(new Uri(uri), linkName, linkCaption, linkDescription, new Uri(picture), mediaSource, onFBShareLinkSucced, onFBShareLinkFaild);
+        FBFeedShare(new Uri(uri), linkName, linkCaption, linkDescription, new Uri(picture), mediaSource, onFBShareLinkFaild, onFBShareLinkSucced);
     }
 
     private static void FBFeedShare(Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", OnFBShareLinkFaild onFBShareLinkFaild = null, OnFBShareLinkSucced onFBShareLinkSucced = null, string toId = "")

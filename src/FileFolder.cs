@@ -21,7 +21,7 @@ public class FileFolder : MonoBehaviour {
     /// Screen hidden while the folder is open; it is shown again and cleared when the folder
     /// closes.
     /// </summary>
-    GameObject m_callTartget;
+    GameObject m_callTarget;
     public GameObject m_btImput;//import　按钮
     public GameObject m_import_gui;
     public UIInput m_importText;
@@ -187,7 +187,7 @@ public class FileFolder : MonoBehaviour {
             FileManager._instance.m_fileOpened = string.Empty;
         }
         FileManager._instance.deleteFileList(m_type,fileName);
-        // Reopens with no target so the screen saved in m_callTartget stays hidden and the list is
+        // Reopens with no target so the screen saved in m_callTarget stays hidden and the list is
         // rebuilt.
         openFileFolder(m_type,null);
     }
@@ -295,7 +295,7 @@ public class FileFolder : MonoBehaviour {
             // Cancel reopens the folder with the same type and caller, because the folder GUI is
             // hidden while the dialog is up.
             quit.parameters[0].value = m_type;
-            quit.parameters[1].value = m_callTartget;
+            quit.parameters[1].value = m_callTarget;
 
 
             string leftStr = game_data._instance.get_t_language("button_know04");
@@ -319,7 +319,7 @@ public class FileFolder : MonoBehaviour {
             quit.target = this;
             quit.methodName = "openFileFolder";
             quit.parameters[0].value = m_type;
-            quit.parameters[1].value = m_callTartget;
+            quit.parameters[1].value = m_callTarget;
 
             string leftStr = game_data._instance.get_t_language("button_know04");
             string content = game_data._instance.get_t_language("button_confirm1022") + "  " + obj.transform.parent.name;
@@ -339,10 +339,10 @@ public class FileFolder : MonoBehaviour {
     }
     void closeFileFolder()
     {
-        if (m_callTartget != null)
+        if (m_callTarget != null)
         {
-            m_callTartget.SetActive(true);
-            m_callTartget = null;
+            m_callTarget.SetActive(true);
+            m_callTarget = null;
         }
         m_gui.SetActive(false);
         sys._instance.remove_child(m_root);
@@ -355,8 +355,8 @@ public class FileFolder : MonoBehaviour {
     {
         if (target != null)
         {
-            m_callTartget = target;
-            m_callTartget.SetActive(false);
+            m_callTarget = target;
+            m_callTarget.SetActive(false);
         }
         m_gui.SetActive(true);
         m_type = type;

@@ -159,26 +159,26 @@ public class FileManager : MonoBehaviour {
         updateFileList(type);
     }
 
-    public void deleteFileList(eFileType type,string newFile)
+    public void deleteFileList(eFileType type,string fileName)
     {
         Dictionary<string, char> dic = getDictionary(type);
-        if (dic.ContainsKey(newFile))
+        if (dic.ContainsKey(fileName))
         {
             
             // Removed from the dictionary before the data goes, and the list is rewritten only
             // when the name was present.
-            dic.Remove(newFile);
+            dic.Remove(fileName);
             if (type == eFileType.MAKEUP)
             {
-                deleteMakeupFile(newFile);
+                deleteMakeupFile(fileName);
             }
             else if (type == eFileType.SING)
             {
-                deleteSingFile(newFile);
+                deleteSingFile(fileName);
             }
             else if (type == eFileType.POSE)
             {
-                deletePoseFile(newFile);
+                deletePoseFile(fileName);
             }
             updateFileList(type);
         }

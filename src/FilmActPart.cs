@@ -59,11 +59,11 @@ public class FilmActPart : MonoBehaviour
         Animation ani = director._instance.get_unit("girl01").GetComponent<Animation>();
         // Remembers the first playing clip; if nothing is playing, the name from the previous call
         // is kept, so resuming still targets the clip that was paused.
-        foreach (AnimationState anmation_info in ani)
+        foreach (AnimationState animation_info in ani)
         {
-            if (ani.IsPlaying(anmation_info.name))
+            if (ani.IsPlaying(animation_info.name))
             {
-                m_aniPauseName = anmation_info.name;
+                m_aniPauseName = animation_info.name;
                 break;
             }
         }

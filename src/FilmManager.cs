@@ -302,11 +302,11 @@ public class FilmManager : MonoBehaviour
         m_face.m_eye_random_bool = true;
     }
 
-    public void seting(float pitch, float speed, float mouse)
+    public void seting(float pitch, float speed, float mouth)
     {
         m_pitch = pitch;
         m_speed = speed;
-        m_face.m_max_speak = mouse;
+        m_face.m_max_speak = mouth;
         m_sound.setAudioMixer(m_pitch);
         PlayerPrefs.SetFloat("speak_pitch", m_pitch);
         PlayerPrefs.SetFloat("speak_speed", m_speed);

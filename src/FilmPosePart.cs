@@ -64,11 +64,11 @@ public class FilmPosePart : MonoBehaviour
         ///////////
         /// 得到总高度
         int width = (int)rootWidth - 20;
-        int hight = 835;
+        int height = 835;
         m_drag_view.GetComponent<UISprite>().width = width;
-        m_drag_view.GetComponent<UISprite>().height = hight;
-        m_drag_view.GetComponent<BoxCollider>().size = new Vector2(width, hight);
-        m_drag_view.GetComponent<BoxCollider>().center = new Vector2(width / 2, -hight / 2);
+        m_drag_view.GetComponent<UISprite>().height = height;
+        m_drag_view.GetComponent<BoxCollider>().size = new Vector2(width, height);
+        m_drag_view.GetComponent<BoxCollider>().center = new Vector2(width / 2, -height / 2);
 
         /////////////
         int screenHeight = Screen.height - 105 - 20;

@@ -98,7 +98,7 @@ public class MakeupPage : MonoBehaviour
 			return false;
 		}
 
-		data = sys.Dec_date( data );
+		data = sys.Dec_data( data );
 		string[] strList = data.Split ('#');
 		if( strList.Length < 2 )
 		{

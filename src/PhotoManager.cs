@@ -108,9 +108,9 @@ public class PhotoManager : MonoBehaviour {
 			}
 			else if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{			
-				// On iOS the name comes from m_kaca, set when the capture started, not from the
+				// On iOS the name comes from m_photoName, set when the capture started, not from the
 				// save-time timestamp.
-				string _path = Application.persistentDataPath + "/" + m_kaca;
+				string _path = Application.persistentDataPath + "/" + m_photoName;
 				Debug.Log(_path);
                 File.WriteAllBytes(_path, bytes);
                 _save_photo(_path);
@@ -171,7 +171,7 @@ public class PhotoManager : MonoBehaviour {
         StartCoroutine(CaptureCamera(CamRootControl._instance.m_PhotoCamera, new Rect(0, 0, 2048f*_wid_scale, 2048f)));
         // Both coroutines start together; the panel opens after 0.2 s, while the preview texture
         // is assigned some frames after the render.
-        StartCoroutine(SaveAccountDataToPhoto());
+        StartCoroutine(OpenPicPanel());
     }
 
     /*
@@ -208,12 +208,12 @@ public class PhotoManager : MonoBehaviour {
         m_tex.mainTexture = m_texture;
     }
 
-    IEnumerator SaveAccountDataToPhoto()
+    IEnumerator OpenPicPanel()
     {
         DateTime _now = System.DateTime.Now;
 		string _time = _now.Year + "-" + _now.Month + "-" + _now.Day + "-" + _now.Hour + "-" +_now.Minute+ "-" +_now.Second;
  		// Fixes the iOS file name at capture time.
- 		m_kaca = _time+ ".png";
+ 		m_photoName = _time+ ".png";
         m_gui.SetActive( false );
         yield return new WaitForSeconds(0.2f);
         m_picPanel.SetActive( true );
@@ -223,5 +223,5 @@ public class PhotoManager : MonoBehaviour {
 
     public string m_saveFolderPath = string.Empty;
     
-    string m_kaca = string.Empty;
+    string m_photoName = string.Empty;
 }

@@ -11,7 +11,7 @@ public class save_file : MonoBehaviour {
     public GameObject m_common_root;
     public UIInput m_fileName;
     public GameObject m_gui;
-    GameObject m_calltarget;
+    GameObject m_callTarget;
     eFileType m_type;
     string m_curFileName = string.Empty;
     void Awake()
@@ -84,10 +84,10 @@ public class save_file : MonoBehaviour {
     }
     void closeDialog()
     {
-        if (m_calltarget != null)
+        if (m_callTarget != null)
         {
-            m_calltarget.SetActive(true);
-            m_calltarget = null;
+            m_callTarget.SetActive(true);
+            m_callTarget = null;
         }
         m_gui.SetActive(false);
         // Reset so a stray ok after closing saves nothing.
@@ -97,8 +97,8 @@ public class save_file : MonoBehaviour {
     {
         if (target != null)
         {
-            m_calltarget = target;
-            m_calltarget.SetActive(false);
+            m_callTarget = target;
+            m_callTarget.SetActive(false);
         }
         m_gui.SetActive(true);
         m_fileName.value = string.Empty;
@@ -175,8 +175,8 @@ public class save_file : MonoBehaviour {
     {
         if (target != null)
         {
-            m_calltarget = target;
-            m_calltarget.SetActive(false);
+            m_callTarget = target;
+            m_callTarget.SetActive(false);
         }
         m_gui.SetActive(true);
         m_fileName.value = string.Empty;
@@ -238,8 +238,8 @@ public class save_file : MonoBehaviour {
     {
         if (target != null)
         {
-            m_calltarget = target;
-            m_calltarget.SetActive(false);
+            m_callTarget = target;
+            m_callTarget.SetActive(false);
         }
         m_gui.SetActive(true);
         m_fileName.value = string.Empty;

@@ -169,7 +169,7 @@ public class sys : MonoBehaviour
 	}
 
 	/// <summary>The text of a Gzip_data code; string.Empty when it is not valid Base64 or gzip.</summary>
-	public static string Dec_date(string data)
+	public static string Dec_data(string data)
 	{
 		try
 		{

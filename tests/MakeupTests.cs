@@ -116,7 +116,7 @@ public class MakeupTests : MakeupBase
     {
         Open();
         Page("bt_share");
-        string json = sys.Dec_date(GUIUtility.systemCopyBuffer).Split('#')[0];
+        string json = sys.Dec_data(GUIUtility.systemCopyBuffer).Split('#')[0];
         string bad = json.Replace("\"Face03\":0.0", "\"Face03\":0.5");
         Assert.NotEqual(json, bad);
         foreach (string code in new[] { "", "H4sIAAAAAAAAA03O", sys.Gzip_data(bad + "#" + lr_tool.MD5Encrypt(json)), sys.Gzip_data(bad), "x" + GUIUtility.systemCopyBuffer })
