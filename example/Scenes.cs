@@ -169,7 +169,7 @@ public static partial class Scenes
         MainCamera(new Vector3(0, 2, -6), new Vector3(10, 0, 0));
         GameObject wind = Root("wind");
         wind.transform.position = new Vector3(0, 1, -2);
-        GameObject body = Root("body", typeof(Rigidbody), typeof(CharacterController));
+        GameObject body = Root("body", typeof(Rigidbody));
         Animator animator = body.AddComponent<Animator>();
         animator.AddState("Action1", "spActions", "Action", 1);
         animator.AddState("Action2", "spActions", "Action", 2);

@@ -64,8 +64,6 @@ public class BodyController : MonoBehaviour {
                 angle -= 180;
             }
 
-            Vector3 p = Vector3.zero;
-            CharacterController c = GetComponent<CharacterController>();
             // With deltaTime * 10, about a sixth of the turn is covered per frame at 60 fps.
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(new Vector3(0, angle, 0)), Time.deltaTime * 10f);
 

@@ -10,7 +10,7 @@ public class FacebookInit : MonoBehaviour
     {
         // The component stays only on channel 0 or the universal Android channel and removes
         // itself on any other channel. The static methods do not depend on this instance.
-        if (game_data._instance.m_distribution_channel == 0 || game_data._instance.m_distribution_channel == e_distribution_channel.channel_android_universal)
+        if (game_data._instance.m_distribution_channel == e_distribution_channel.channel_default || game_data._instance.m_distribution_channel == e_distribution_channel.channel_android_universal)
         {
             return;
         }
@@ -20,7 +20,6 @@ public class FacebookInit : MonoBehaviour
     public static void MyStart(Texture2D photo)
     {
         Loading._instance.showGui();
-        Photo = null;
         Photo = photo;
         // isInit only turns true after a login without error or cancel, so until then every call runs
         // FB.Init and the login again before sharing.
@@ -128,7 +127,7 @@ public class FacebookInit : MonoBehaviour
         Debug.Log(id);
         // Four strings pick the overload that takes the link, title, description and picture URI.
         // The link and picture both point at the photo page.
-        FBShareLink(GetMediaSource(id), "ShareLink", "Look I'm sharing a link", GetMediaSource((string)jsonData["id"]));
+        FBShareLink(GetMediaSource(id), "ShareLink", "Look I'm sharing a link", GetMediaSource(id));
     }
 
     private static string GetMediaSource(string id)

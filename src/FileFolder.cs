@@ -160,10 +160,9 @@ public class FileFolder : MonoBehaviour {
         int i = 0;
         foreach (KeyValuePair<string, char> kvp in list)
         {
-            GameObject temp = null;
             // Every type uses the same row template; the row is named after the file so the load
             // and delete buttons can read it from their parent.
-            temp = GameObject.Instantiate(m_sing_res) as GameObject;
+            GameObject temp = GameObject.Instantiate(m_sing_res);
             
             temp.transform.name = kvp.Key;
             temp.transform.parent = m_root.transform;
@@ -215,7 +214,7 @@ public class FileFolder : MonoBehaviour {
             // the result empty.
             ret = br.ReadString();
         }
-        catch (Exception e)
+        catch (Exception)
         {
             fs.Close();
         }
@@ -242,7 +241,7 @@ public class FileFolder : MonoBehaviour {
         {
             ret = br.ReadString();
         }
-        catch (Exception e)
+        catch (Exception)
         {
             fs.Close();
         }

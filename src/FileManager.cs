@@ -95,7 +95,7 @@ public class FileManager : MonoBehaviour {
                 dic.Add(br.ReadString(),'a');
             }
         }
-        catch (Exception e)
+        catch (Exception)
         {
             fs.Close();
         }
@@ -137,7 +137,6 @@ public class FileManager : MonoBehaviour {
 
         FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
         BinaryWriter bw = new BinaryWriter(fs);
-        BinaryReader br = new BinaryReader(fs);
 
         foreach (KeyValuePair<string, char> kvp in dic)
         {

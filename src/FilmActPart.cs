@@ -166,7 +166,6 @@ public class FilmActPart : MonoBehaviour
         }
         FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
         BinaryWriter bw = new BinaryWriter(fs);
-        BinaryReader br = new BinaryReader(fs);
         // Layout: an int32 count, then per pose an int32 action id and the time as a double.
         bw.Write(m_listPose.Count);
         foreach (sVideoAction action in m_listPose)

@@ -186,9 +186,7 @@ public class FilmManager : MonoBehaviour
     }
     public void playExample(string filmName)
     {
-        /// <summary>
-        /// 加载样本
-        /// </summary>
+        //加载样本
         FileManager._instance.loadSingFile(filmName);
         //播放
         startFilmPlay(true);
@@ -357,7 +355,6 @@ public class FilmManager : MonoBehaviour
         }
         FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
         BinaryWriter bw = new BinaryWriter(fs);
-        BinaryReader br = new BinaryReader(fs);
         // Only the record length is written here; the poses are saved separately.
         bw.Write((double)m_sound.m_record_time);
 
@@ -411,7 +408,7 @@ public class FilmManager : MonoBehaviour
             if (m_sound.recording())
             {
                 m_progressScale = 1.0f / m_sound.m_record_time;
-                /// 录音时间
+                //录音时间
                 float time = m_sound.m_record_time;
                 int md = (int)(time / 60.0f);
                 int ms = (int)time % 60;

@@ -44,7 +44,7 @@ public class FilmPoseEditDialog : MonoBehaviour
             float time;
             // The slider moves the pose up to 5 s either side of its start time; value 0.5 leaves
             // it unchanged, 0 moves it back 5 s.
-            time = time = m_insertTime + ((m_slider.value - 0.5f) * 10);
+            time = m_insertTime + ((m_slider.value - 0.5f) * 10);
             // Checked before clamping: a target behind the play head makes insertPose seek there.
             if (FilmManager._instance.m_playTime > time)
             {
@@ -63,10 +63,9 @@ public class FilmPoseEditDialog : MonoBehaviour
             if (isEditMode)
             {
                 //编辑模式 需要删除原来的动作
-                sVideoAction act = new sVideoAction();
                 // Editing is remove and re-insert, so the pose ends up sorted by its new time and
                 // its index may change.
-                act = FilmActPart._instance.m_listPose[m_iEditModeIndex];
+                sVideoAction act = FilmActPart._instance.m_listPose[m_iEditModeIndex];
                 act.time = time;
                 FilmActPart._instance.m_listPose.RemoveAt(m_iEditModeIndex);
                 //插入动作

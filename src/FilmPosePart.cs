@@ -50,19 +50,19 @@ public class FilmPosePart : MonoBehaviour
     }
     void Start()
     {
-        float rootWidth = (float)sys._instance.m_phoneViewWid;
+        float rootWidth = sys._instance.m_phoneViewWid;
         // Fixed panel height; the panel is centred vertically on the root.
         float rootHeight = 834.24f;
         m_root.GetComponent<UIPanel>().SetRect(0, rootHeight * -0.5f, rootWidth, rootHeight);
     }
     private void init()
     {
-        float rootWidth = (float)sys._instance.m_phoneViewWid;
+        float rootWidth = sys._instance.m_phoneViewWid;
         m_root.transform.localPosition = new Vector3(10.0f - (rootWidth / 2.0f), 0, 0);
         m_root.GetComponent<UIPanel>().clipOffset = new Vector2(rootWidth * 0.5f, 0);
         m_drag_view.transform.localPosition = new Vector3(10.0f - (rootWidth / 2.0f), m_root.transform.localPosition.y, 0);
         ///////////
-        /// 得到总高度
+        // 得到总高度
         int width = (int)rootWidth - 20;
         int height = 835;
         m_drag_view.GetComponent<UISprite>().width = width;
@@ -71,11 +71,8 @@ public class FilmPosePart : MonoBehaviour
         m_drag_view.GetComponent<BoxCollider>().center = new Vector2(width / 2, -height / 2);
 
         /////////////
-        int screenHeight = Screen.height - 105 - 20;
         //  总宽/宽度
         int HmaxCount = (width / 143);
-        //  总高/高度
-        int TmaxCount = (screenHeight / 214);
         m_offsetX = 143 + (width - (HmaxCount * 143)) / (HmaxCount);
         m_HmaxCount = HmaxCount;
         // Positions for 30 rows are precomputed; more items than 30 rows hold would index past the

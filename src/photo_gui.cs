@@ -25,11 +25,10 @@ public class photo_gui : MonoBehaviour, IMessage
 		m_root.GetComponent<UIPanel>().SetRect(0, height * -0.5f, width, height);
 
 		List<sBoothTypes> boothType = new List<sBoothTypes>();
-		sBoothTypes t;
-			t = new sBoothTypes();
-			t.sName = "Pose";
-			t.iType = 19;
-			boothType.Add(t);
+		sBoothTypes t = new sBoothTypes();
+		t.sName = "Pose";
+		t.iType = 19;
+		boothType.Add(t);
 
 		open_shop( boothType, 19 );
 		cmessage_center._instance.add_handle(this);
@@ -116,7 +115,7 @@ public class photo_gui : MonoBehaviour, IMessage
             }
 
 			int itemCount = game_player._instance.get_item_num(itemID.ToString());
-			GameObject res = GameObject.Instantiate(m_pack_res) as GameObject;
+			GameObject res = GameObject.Instantiate(m_pack_res);
 
 			res.transform.name = item.id.ToString();
 			res.transform.parent = m_root.transform;

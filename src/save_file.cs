@@ -192,7 +192,6 @@ public class save_file : MonoBehaviour {
         // Holds one length-prefixed string, which FileFolder reads back with ReadString.
         FileStream fs = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
         BinaryWriter bw = new BinaryWriter(fs);
-        BinaryReader br = new BinaryReader(fs);
         string data = MakeupPage._instance.getMakeupData();
         bw.Write(data);
         fs.Close();
@@ -253,7 +252,6 @@ public class save_file : MonoBehaviour {
         }
         FileStream fs = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
         BinaryWriter bw = new BinaryWriter(fs);
-        BinaryReader br = new BinaryReader(fs);
         string data = PoseManager._instance.getPoseData();
         bw.Write(data);
         fs.Close();

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (UnityEngine): ray casts against sphere, box and capsule colliders in world space; Rigidbody, CharacterController, Collision (no simulation).
+// Stand-in of the Unity engine (UnityEngine): ray casts against sphere, box and capsule colliders in world space; Rigidbody, Collision (no simulation).
 using System;
 namespace UnityEngine;
 
@@ -108,12 +108,6 @@ public class CapsuleCollider : Collider
     public float radius { get; set; } = 0.5f;
     public float height { get; set; } = 2f;
     internal override bool Hit(Vector3 o, Vector3 d, out float t) => CapsuleHit(o, d, radius, height, out t);
-}
-
-// Unity's default capsule: radius 0.5, height 2, centred on the object.
-public class CharacterController : Collider
-{
-    internal override bool Hit(Vector3 o, Vector3 d, out float t) => CapsuleHit(o, d, 0.5f, 2f, out t);
 }
 
 public class Rigidbody : Component
