@@ -18,25 +18,25 @@ public class folder_popList : MonoBehaviour {
 	void Start () {
         UIEventListener pUIEventListener = UIEventListener.Get(m_new);
         // onPress fires on both press and release; selectMode acts on the press alone.
-        pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
+        pUIEventListener.onPress = selectMode;
 
         pUIEventListener = UIEventListener.Get(m_save);
-        pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
+        pUIEventListener.onPress = selectMode;
 
         pUIEventListener = UIEventListener.Get(m_edit);
-        pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
+        pUIEventListener.onPress = selectMode;
 
         // Import and share are optional on some menus; new, save and edit must be assigned.
         if (m_import != null)
         {
             pUIEventListener = UIEventListener.Get(m_import);
-            pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
+            pUIEventListener.onPress = selectMode;
         }
 
         if (m_share != null)
         {
             pUIEventListener = UIEventListener.Get(m_share);
-            pUIEventListener.onPress = (UIEventListener.BoolDelegate)selectMode;
+            pUIEventListener.onPress = selectMode;
         }
     }
     void selectMode(GameObject go, bool isPressed)
